@@ -1,0 +1,92 @@
+namespace Marias.Game
+{
+    /// <summary>
+    /// Contract numbers. 4 is seven and hundred together, which is why G7 and G100 add up in
+    /// GetNumber.
+    /// </summary>
+    public class GameMode
+    {
+        public const int gmGame = 1;
+        public const int gm7 = 2;
+        public const int gm100 = 3;
+        public const int gm107 = 4;
+        public const int gmBetl = 5;
+        public const int gmDurch = 6;
+    }
+
+    public class TGameMode
+    {
+        public bool PayOffer;
+        public bool G7;
+        public bool G100;
+        public bool Betl;
+        public bool Durch;
+        public bool A7;
+        public bool A100;
+        public int A7Buyer;
+        public int A100Buyer;
+
+        public void Init()
+        {
+            G7 = false;
+            G100 = false;
+            Betl = false;
+            Durch = false;
+            A7 = false;
+            A100 = false;
+            A7Buyer = 0;
+            A100Buyer = 0;
+            PayOffer = false;
+        }
+
+        public int Number
+        {
+            get { return GetNumber(); }
+        }
+
+        /// <summary>
+        /// Misère takes precedence over open misère, and both override the seven and hundred flags.
+        /// Example: G7 and G100 together give 1 + 1 + 2 = 4.
+        /// </summary>
+        public int GetNumber()
+        {
+            int R;
+            if (Betl) R = 5;
+            else
+                if (Durch) R = 6;
+            else
+            {
+                R = 1;
+                if (G7) R++;
+                if (G100) R += 2;
+            }
+            return R;
+        }
+
+        /// <summary>
+        /// Values outside 1..6 behave like 1, since they leave all flags cleared.
+        /// </summary>
+        public void SetNumber(int AValue)
+        {
+            G7 = false;
+            G100 = false;
+            Betl = false;
+            Durch = false;
+            if (AValue != 5 && AValue != 6)
+            {
+                if (AValue == 2 || AValue == 4) G7 = true;
+                if (AValue == 3 || AValue == 4) G100 = true;
+            }
+            else
+            {
+                if (AValue == 5) Betl = true;
+                if (AValue == 6) Durch = true;
+            }
+        }
+
+        public bool IsGood
+        {
+            get { return Number != 5 && Number != 6; }
+        }
+    }
+}
