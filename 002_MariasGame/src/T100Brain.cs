@@ -29,12 +29,10 @@ namespace Marias.Game {
                         }
                     }
                     if (s == FTrumps) {
-                        if (FTricks.Compass == 1) {
-                            if (GotCascadeInOthers(FTrumps) && GotOthersInSuit(FTrumps) > 0) {
-                                if (GotInSuit(FTrumps) >= GotOthersInSuit(FTrumps)) {
-                                    if (GotUpperNotDown(FTrumps)) TestPoints(30, UpperLegalModified(s));
-                                    else TestPoints(30, UnderX(FTrumps));
-                                }
+                        if (GotCascadeInOthers(FTrumps) && GotOthersInSuit(FTrumps) > 0) {
+                            if (GotInSuit(FTrumps) >= GotOthersInSuit(FTrumps)) {
+                                if (GotUpperNotDown(FTrumps)) TestPoints(30, UpperLegalModified(s));
+                                else TestPoints(30, UnderX(FTrumps));
                             }
                         }
                         else TestPoints(30, lower);

@@ -189,7 +189,7 @@ namespace Marias.Game
 			{
 				TCard LCard = FCards[CardI(ASuit, i)];
 				if (LCard.Holder == FIndex)
-					if ((LCard.State == CardStates.InHand) || (LCard.State == CardStates.InPlay))
+					if ((LCard.State == CardState.stInHand) || (LCard.State == CardState.stInTrick))
 						LResult++;
 			}
 			return LResult;
@@ -201,7 +201,7 @@ namespace Marias.Game
 		public int Down(int ACard)
 		{
 			int LResult = 0;
-			if ((FCards[ACard].State == CardStates.InPlay) || (FCards[ACard].State == CardStates.InTalon))
+			if ((FCards[ACard].State == CardState.stInTrick) || (FCards[ACard].State == CardState.stInTalon))
 				LResult = FCards[ACard].Holder;
 			return LResult;
 		}
@@ -369,7 +369,7 @@ namespace Marias.Game
 
 		public bool Got(int ACard)
 		{
-			return (FCards[ACard].State == CardStates.InHand) && (FCards[ACard].Holder == FIndex);
+			return (FCards[ACard].State == CardState.stInHand) && (FCards[ACard].Holder == FIndex);
 		}
 		public bool GotA(int ASuit)
 		{

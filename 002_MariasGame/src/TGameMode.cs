@@ -16,6 +16,13 @@ namespace Marias.Game
 
     public class TGameMode
     {
+        public const int mtGameClassic = GameMode.gmGame;
+        public const int mtGameCompare = GameMode.gm7;
+        public const int mtGood100no7 = GameMode.gm100;
+        public const int mtGood100 = GameMode.gm107;
+        public const int mtBetlCompare = GameMode.gmBetl;
+        public const int mtDurchCompare = GameMode.gmDurch;
+
         public bool PayOffer;
         public bool G7;
         public bool G100;
