@@ -101,13 +101,13 @@ namespace Marias.App
 
             // Large only when both limits hold: 1920x1080 gives large, while 1600x900 and 1366x768
             // stay normal because a limit fails.
-            WindowSize ws = rc.Height >= 1000.0 && rc.Width >= 1500.0 ? WindowSize.large : WindowSize.normal;
+            WindowSize ws = rc.Height >= 1000.0 && rc.Width >= 1500.0 ? WindowSize.Large : WindowSize.Small;
             Boxes.Init(ws);
 
             Width = (double)Boxes.CurrentSettings.WindowWidth;
             Height = (double)Boxes.CurrentSettings.WindowHeight;
 
-            if (Boxes.CurrentSettings.WindowSize == WindowSize.large)
+            if (Boxes.CurrentSettings.WindowSize == WindowSize.Large)
             {
                 // In large mode the bottom box and right-hand box are placed from the window size;
                 // normal mode keeps the positions set in XAML.
@@ -177,10 +177,10 @@ namespace Marias.App
         private Dictionary<WaveType, Stream> GetWaves()
         {
             Dictionary<WaveType, Stream> res = new Dictionary<WaveType, Stream>();
-            // Deal and draw-card sounds use the same resource, flek.
-            res.Add(WaveType.wtDeal, Properties.Resources.flek);
-            res.Add(WaveType.wtCardPlayed, Properties.Resources.karta2);
-            res.Add(WaveType.wtDrawCard, Properties.Resources.flek);
+            // Flek and call sounds use the same resource, flek.
+            res.Add(WaveType.wtFlek, Properties.Resources.flek);
+            res.Add(WaveType.wtKarta, Properties.Resources.karta2);
+            res.Add(WaveType.wtHlaska, Properties.Resources.flek);
             return res;
         }
 
@@ -240,13 +240,13 @@ namespace Marias.App
             s.CardCount = 32;
             s.FocusHighlight = Boxes.CurrentSettings.FocusHighlight;
 
-            s.CardBackImages = new ImageSource[1] { (ImageSource)FindResource(Boxes.CurrentSettings.WindowSize == WindowSize.normal ? "standard.png" : "standard_large.png") };
+            s.CardBackImages = new ImageSource[1] { (ImageSource)FindResource(Boxes.CurrentSettings.WindowSize == WindowSize.Small ? "standard.png" : "standard_large.png") };
             List<ImageSource> faceImages = new List<ImageSource>();
             for (int i = 0; i < 32; i++)
             {
                 // For example, index 7 in large mode gives "<CardPack>-large-7.png"; FindResource
                 // throws if any of the 32 names is missing.
-                string resourceName = Settings.Default.CardPack.ToString() + (Boxes.CurrentSettings.WindowSize == WindowSize.large?"-large":String.Empty) +"-"  + i.ToString() + ".png";
+                string resourceName = Settings.Default.CardPack.ToString() + (Boxes.CurrentSettings.WindowSize == WindowSize.Large?"-large":String.Empty) +"-"  + i.ToString() + ".png";
                 faceImages.Add((ImageSource)FindResource(resourceName));
             }
 

@@ -123,7 +123,7 @@ namespace Marias.App
             // A trump symbol is shown only for modes numbered One to Four, and only in the buyer's
             // box. In these modes suitIndex must not be null, or .Value throws
             // InvalidOperationException.
-            if (gameMode.Number == GameMode.Three || gameMode.Number == GameMode.Two || gameMode.Number == GameMode.Four || gameMode.Number == GameMode.One)
+            if (gameMode.Number == GameMode.gm100 || gameMode.Number == GameMode.gm7 || gameMode.Number == GameMode.gm107 || gameMode.Number == GameMode.gmGame)
             {
                 if (buyerIndex == this.PlayerIndex)
                 {

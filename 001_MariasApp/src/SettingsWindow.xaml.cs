@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Marias.Game;
-using Marias.App.Helpers;
 using System.Windows.Media.Effects;
 
 namespace Marias.App

@@ -71,7 +71,7 @@ namespace Marias.App
 
         public int ShowHandlerDialog(UIElement parent) {
             // 260 by 80 matches the Width and Height given in the XAML.
-            return DialogHelper.ShowHandlerDialog(parent, this, 260.0, 80.0);
+            return DialogHelper.ShowHandlerDialog(parent, this, 260, 80);
         }
 
         #endregion

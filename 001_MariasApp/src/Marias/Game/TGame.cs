@@ -961,7 +961,7 @@ namespace Marias.Game
         {
             if (FState == GameState.gsPlay)
             {
-                FWaves.Play(WaveType.wtDrop);
+                FWaves.Play(WaveType.wtKarta);
                 PlayCardAnimated();
             }
         }
@@ -973,7 +973,7 @@ namespace Marias.Game
             isAnimated = true;
             if (FState == GameState.gsPlay)
             {
-                FWaves.Play(WaveType.wtCall);
+                FWaves.Play(WaveType.wtHlaska);
                 PlayCardAnimated();
             }
         }
