@@ -516,10 +516,11 @@ namespace Marias.Game
                     if (!FMode.A7 && !FMode.A100)
                     {
                         // With no "against" announcement, a game ends as gsSkipped instead of
-                        // being played in two cases: mode 1 with no fleks, or mode 2 with at most
-                        // one game flek and no seven flek. BillAndContinue is told it was skipped.
+                        // being played in two cases: mode 1 with no fleks, or mode 2 with no seven
+                        // flek and at most one game flek (none, when Play7WithFlek is on).
+                        // BillAndContinue is told it was skipped.
                         if (FMode.Number == 1 && FFlek.Game ==0 && FFlek.Seven==0) skipped = true;
-                        if (FMode.Number == 2 && FFlek.Game <= 1 && FFlek.Seven==0) skipped=true;
+                        if (FMode.Number == 2 && FFlek.Game <= (Settings.Default.Play7WithFlek ? 0 : 1) && FFlek.Seven==0) skipped=true;
                     }
                     if (skipped) FState = GameState.gsSkipped;
                     else 
@@ -1443,7 +1444,7 @@ namespace Marias.Game
 
         public void SortHand(THand hand)
         {
-            hand.Sort(true, true);
+            if (Settings.Default.SortHands) hand.Sort(true, true);
         }
 
         private void DXMachine_AnimationStart(object sender, EventArgs e)
