@@ -45,8 +45,7 @@ namespace Marias.App
             for (int player = 0; player < names.Length; player++)
             {
                 int column = 1 + 3 * player;
-                AddCell(0, column, names[player]);
-                Grid.SetColumnSpan(grid.Children[grid.Children.Count - 1], 3);
+                Grid.SetColumnSpan(AddCell(0, column, names[player]), 3);
                 AddCell(1, column, "Výhry");
                 AddCell(1, column + 1, "Prohry");
                 AddCell(1, column + 2, "Celkem");
@@ -72,13 +71,14 @@ namespace Marias.App
             }
         }
 
-        private void AddCell(int row, int column, string text)
+        private Label AddCell(int row, int column, string text)
         {
             Label label = new Label();
             label.Content = text;
             Grid.SetRow(label, row);
             Grid.SetColumn(label, column);
             grid.Children.Add(label);
+            return label;
         }
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
