@@ -56,7 +56,8 @@ namespace CardDraw
     /// <summary>
     /// Every MoveCard and TurnCard ends in one MoveFinished or TurnFinished for its card, raised on
     /// the UI thread by the engine's timer after the call has returned. A new move or turn of a
-    /// card that is still moving or turning ends the earlier one where it stands.
+    /// card that is still moving or turning takes over from where the card stands, and the earlier
+    /// one raises no event.
     /// </summary>
     public class CardEngine
     {
@@ -81,7 +82,6 @@ namespace CardDraw
             public DateTime Start;
             public TimeSpan Duration;
             public bool Turned;
-            public bool Ended;
         }
 
         private readonly CardEngineSetup setup;
@@ -169,9 +169,7 @@ namespace CardDraw
 
         private Animation Begin(Card card, bool turn, TimeSpan duration)
         {
-            foreach (Animation running in animations)
-                if (running.Card == card && running.Turn == turn)
-                    running.Ended = true;
+            animations.RemoveAll(running => running.Card == card && running.Turn == turn);
             Animation animation = new Animation();
             animation.Card = card;
             animation.Turn = turn;
@@ -186,14 +184,14 @@ namespace CardDraw
         {
             foreach (Animation animation in animations.ToArray())
             {
+                // An event raised earlier in this tick may have started a move or turn that took
+                // this one over.
+                if (!animations.Contains(animation)) continue;
                 double progress = 1;
                 if (animation.Duration > TimeSpan.Zero)
                     progress = Math.Min(1, (DateTime.Now - animation.Start).TotalMilliseconds / animation.Duration.TotalMilliseconds);
-                if (!animation.Ended)
-                    Apply(animation, progress);
-                else if (animation.Turn)
-                    SetScale(animation.Card, animation.Card.Scale, animation.Card.Scale);
-                if (animation.Ended || progress >= 1)
+                Apply(animation, progress);
+                if (progress >= 1)
                 {
                     animations.Remove(animation);
                     Raise(animation.Turn ? TurnFinished : MoveFinished, animation.Card);

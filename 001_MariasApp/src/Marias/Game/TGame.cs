@@ -224,6 +224,8 @@ namespace Marias.Game
 
         public void New(bool replayLastGame)
         {
+            // A step scheduled for the abandoned deal must not run in this one.
+            timerTimeout = DateTime.MinValue;
             if (desktop.NeedsToRecreateCardEngine)
             {
                 desktop.RecreateCardEngine();
@@ -671,6 +673,7 @@ namespace Marias.Game
             Boxes.HumanBox.AnimateSync();
             Boxes.HumanBox.FTrump = 0;
             desktop.BadButton.IsEnabled = false;
+            desktop.TalonButton.IsEnabled = false;
             FTrump = 0;
             FTalon.Init();
         }
