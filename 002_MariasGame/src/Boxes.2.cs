@@ -155,7 +155,7 @@ namespace Marias.Game
 
         public TCardBoxItem GetCards(int Index)
         {
-            return Cards[Index - 1];
+            return Cards[Index];
         }
 
         /// <summary>
@@ -296,12 +296,12 @@ namespace Marias.Game
         /// <summary>
         /// Spreads the cards evenly along Dir across Width, so the first card sits at X,Y and the
         /// last ends one card size short of Width. For example, with Width 400, card width 100 and
-        /// 4 cards, the step is 300/3 = 100. A single card gives a zero divisor.
+        /// 4 cards, the step is 300/3 = 100. A single card sits at X,Y.
         /// </summary>
         public void UpdateCards()
         {
-            double xx = ((Dir.X * (Width - Boxes.CurrentSettings.CARD_WIDTH)) / (Cards.Count - 1));
-            double yy = ((Dir.Y * (Width - Boxes.CurrentSettings.CARD_HEIGHT)) / (Cards.Count - 1));
+            double xx = ((Dir.X * (Width - Boxes.CurrentSettings.CARD_WIDTH)) / Math.Max(Cards.Count - 1, 1));
+            double yy = ((Dir.Y * (Width - Boxes.CurrentSettings.CARD_HEIGHT)) / Math.Max(Cards.Count - 1, 1));
             for (int i = 1; i <= Cards.Count; i++)
             {
                 Cards[i].X = (int)Math.Round(X + (i - 1) * xx);
@@ -312,8 +312,8 @@ namespace Marias.Game
 
         public void AnimateCascade()
         {
-            double xx = ((Dir.X * (Width - Boxes.CurrentSettings.CARD_WIDTH)) / (Cards.Count - 1));
-            double yy = ((Dir.Y * (Width - Boxes.CurrentSettings.CARD_HEIGHT)) / (Cards.Count - 1));
+            double xx = ((Dir.X * (Width - Boxes.CurrentSettings.CARD_WIDTH)) / Math.Max(Cards.Count - 1, 1));
+            double yy = ((Dir.Y * (Width - Boxes.CurrentSettings.CARD_HEIGHT)) / Math.Max(Cards.Count - 1, 1));
             double dx = X;
             double dy = Y;
             // If the even spread would leave gaps wider than a card, the step is capped at 80% of
@@ -579,11 +579,10 @@ namespace Marias.Game
 
         public void SendTrick(TTrickBox ATrickBox)
         {
-            // With an empty drop box, the trick box's second-from-last card is re-animated
-            // instead.
+            // With an empty drop box, the trick box's last card is re-animated instead.
             if (Cards.Count == 0)
             {
-                ATrickBox.AnimateCardSync(ATrickBox.Cards[ATrickBox.Cards.Count - 1].Card);
+                ATrickBox.AnimateCardSync(ATrickBox.Cards[ATrickBox.Cards.Count].Card);
             }
             else
                 for (int i = Cards.Count; i >= 1; i--)

@@ -275,10 +275,8 @@ namespace Marias.Game {
                                 if (ValueI(slip) < 5) TestPoints(120, lo);
                                 if (ValueI(slip) < 3) TestPoints(150, lo);
                             }
-                            // These compare a card number, not a value, so they hold for any
-                            // slipped card.
-                            if (slip >= 2) TestPoints(120, lo);
-                            if (slip >= 1) TestPoints(60, lo);
+                            if (ValueI(slip) >= 2) TestPoints(120, lo);
+                            if (ValueI(slip) >= 1) TestPoints(60, lo);
                         }
                         int drop = LowerDrop(s, FAlly);
                         if (drop > 0)

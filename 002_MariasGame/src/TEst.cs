@@ -392,10 +392,10 @@ namespace Marias.Game
                     if (ATalon > 1) AT[j] = AT[j] + 1;
 
                     int Temp = 0;
-                    // Number of hand cards that are neither trumps nor a 4 or an 8. When it is
-                    // negative, that many discards must come from trumps, so only those talon
-                    // splits are allowed.
-                    int Spare = 12 - TrumpCount() - Sharps();
+                    // Number of hand cards that are neither trumps nor a 4 or an 8, less the two
+                    // discards. When it is negative, that many discards must come from trumps, so
+                    // only those talon splits are allowed.
+                    int Spare = 10 - TrumpCount() - Sharps() + TrumpSharps();
                     bool Allowed = (Spare >= 0 && AT[FTrumps] == 0)
                         || (Spare == -1 && AT[FTrumps] == 1)
                         || (Spare == -2 && AT[FTrumps] == 2);
@@ -528,7 +528,7 @@ namespace Marias.Game
         
         public int NonTrumpMargin()
         {
-            return FSuits[FTrumps].UpperMargin();
+            return UpperMargin() - Math.Min(FSuits[FTrumps].UpperMargin(), 3);
         }
         
         /// <summary>

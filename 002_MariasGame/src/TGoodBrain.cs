@@ -356,9 +356,9 @@ namespace Marias.Game {
             if (StartsInSuit(ASuit, APlayer) > 1) Result = true;
             for (int I = 1; I <= FTricks.Position; I++) {
                 TCard C1 = GetTrickCard(1, I);
-                // A lead of Q counts as long only while the enemy holds the call K or the X of
-                // ASuit. C1's own suit is not checked against ASuit.
-                if (C1.Holder == APlayer) if (IsQ(C1.Index) && (GotCallK(ASuit, FEnemy) || GotEnemyX(ASuit) ) ) Result = true;
+                // A lead of Q in ASuit counts as long only while the enemy holds the call K or
+                // the X of ASuit.
+                if (C1.Holder == APlayer) if (SuitI(C1.Index) == ASuit) if (IsQ(C1.Index) && (GotCallK(ASuit, FEnemy) || GotEnemyX(ASuit) ) ) Result = true;
             }
             return Result;
         }
@@ -1195,8 +1195,7 @@ namespace Marias.Game {
             if (FPost == 2) {
                 if (Suit == SuitI(GetTrickCard(1).Index)) {
                     if (Suit != FTrumps) {
-                        // Checks the top card in trumps, not in Suit, as written.
-                        if (GotX(Suit) && !GotUpperNotDown(FTrumps)) 
+                        if (GotX(Suit) && !GotUpperNotDown(Suit)) 
                             if (GotSuit(Suit, FAlly) || GotOthersInSuit(Suit) < 3) 
                                 if (IsTrickWinner(Upper)) UpperPts += 100;
                         if (GotGotSharps(Suit) == 2) {

@@ -100,6 +100,7 @@ namespace Marias.Game
             FCount = ASuit.Count;
             // Cards are copied value by value, but the talon object is shared with the source, not
             // duplicated.
+            FCards = new TSuitCards();
             for (int I = 1; I <= 8; I++)
                 FCards[I] = ASuit.Cards[I];
             FTalon = ASuit.Talon;

@@ -89,6 +89,7 @@ namespace Marias.Game
         public void AddCard(int ACard, int AHolder)
         {
             FCount++;
+            if (FCount == 1) FFirst = ACard;
             FCards[FCount].Index = ACard;
             FCards[FCount].Holder = AHolder;
             // State 2 marks the card as played in a trick.

@@ -202,7 +202,7 @@ namespace Marias.Game
             for (int i = 1; i <= FCount; i++){
                 for (int x = 1; x <= 3; x++){
                     if (GetTrickCard(x, i).Index == ACard)
-                        j = OrderInTrick(i, x);
+                        j = OrderInTrick(GetTrickCard(x, i).Holder, i);
                 }
             }
             return j;

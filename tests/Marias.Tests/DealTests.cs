@@ -85,6 +85,35 @@ namespace Marias.Tests
             Assert.Equal(1, Global.SuitI(card));
         }
 
+        /// <summary>
+        /// A buyer whose trumps hold no 4 or 8 and whose other cards are all 4s and 8s lays two
+        /// trumps to the talon, as those are the only cards that may go.
+        /// </summary>
+        [Fact]
+        public void BuyerLaysTrumpsWhenNothingElseMayGo()
+        {
+            int[] pack = { C(1, 1), C(1, 2), C(1, 3), C(1, 5), C(1, 6), C(1, 7), C(2, 4), C(2, 8), C(3, 4), C(3, 8), C(4, 4), C(4, 8),
+                C(2, 1), C(2, 2), C(2, 3), C(2, 5), C(2, 6), C(2, 7), C(3, 1), C(3, 2), C(3, 3), C(3, 5),
+                C(3, 6), C(3, 7), C(4, 1), C(4, 2), C(4, 3), C(4, 5), C(4, 6), C(4, 7), C(1, 4), C(1, 8) };
+            Table table = new Table();
+            table.Distribute(new TPack(pack), 1);
+            TPlayer buyer = table.Players[1];
+            table.Trump = C(1, 7);
+            bool payOffer = false;
+            table.Mode.SetNumber(buyer.SelectMode(table.Mode, table.Trump, ref payOffer));
+            Assert.True(table.Mode.IsGood);
+
+            buyer.Hand.DropCard(table.Trump);
+            TTalonCards talon = new TTalonCards();
+            buyer.DropTalon(ref talon);
+            for (int i = 1; i <= 2; i++)
+            {
+                Assert.Equal(1, Global.SuitI(talon[i]));
+                Assert.False(Global.IsSharp(talon[i]));
+            }
+            Assert.NotEqual(talon[1], talon[2]);
+        }
+
         private static int C(int suit, int value)
         {
             return Global.CardI(suit, value);

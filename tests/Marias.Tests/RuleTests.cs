@@ -133,6 +133,8 @@ namespace Marias.Tests
             Assert.Equal(20, tricks.GetPoints(1));
             Assert.Equal(60, tricks.GetPoints(2));
             Assert.Equal(0, tricks.GetPoints(3));
+            // Card 5 went down second in trick 2.
+            Assert.Equal(2, tricks.DownInOrder(5));
         }
 
         [Fact]
