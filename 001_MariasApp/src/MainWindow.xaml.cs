@@ -86,6 +86,7 @@ namespace Marias.App
             catch (Exception e)
             {
                 MessageBox.Show("Chyba při inicializaci programu. Program bude ukončen. Hlášení: \n\n" + e.Message, "Chyba", MessageBoxButton.OK, MessageBoxImage.Error);
+                Environment.Exit(1);
             }
         }
         #endregion
@@ -327,6 +328,7 @@ namespace Marias.App
                 Process p = new Process();
                 p.StartInfo = new System.Diagnostics.ProcessStartInfo(helpPath);
                 p.Start();
+                p.Dispose();
             }
 
         }

@@ -71,6 +71,33 @@ namespace Marias.App
             // A ParseException shows a message and keeps the window open, and then nothing is
             // saved or flagged for the card engine.
             try {
+                // Every value is parsed before any is stored, so after a ParseException the live
+                // settings are as they were, and Cancel leaves them so.
+                decimal priceBase = ParseDecimal(txtPriceBase.Text, lblPriceBase.Content, true);
+                int price7 = ParseInt(txtPrice7.Text, lblPrice7.Content, true);
+                int price100 = ParseInt(txtPrice100.Text, lblPrice100.Content, true);
+                int priceBetl = ParseInt(txtPriceBetl.Text, lblPriceBetl.Content, true);
+                int priceDurch = ParseInt(txtPriceDurch.Text, lblPriceDurch.Content, true);
+                int priceQuiet7 = ParseInt(txtPriceQuiet7.Text, lblPriceQuiet7.Content, true);
+
+                // 0 is shuffle and cut, 1 is cut only, 2 is custom; Window_Loaded treats any value
+                // other than 0 or 1 as custom.
+                int shuffleMode;
+                if (rbtShuffleAndCut.IsChecked == true)
+                    shuffleMode = 0;
+                else if (rbtCutOnly.IsChecked == true)
+                    shuffleMode = 1;
+                else
+                    shuffleMode = 2;
+
+                // Count and throw sizes must be positive only in custom mode, because the cut-only
+                // preset fills them with 0. Cuts must be at least 1 in every mode, and every
+                // preset writes 1.
+                bool customShuffle = shuffleMode == 2;
+                int shuffleCount = ParseInt(txtShuffleCount.Text, lblShuffleCount.Content, customShuffle);
+                int shuffleCuts = ParseInt(txtShuffleCuts.Text, lblShuffleCuts.Content, true);
+                int shuffleMinThrow = ParseInt(txtShuffleMinThrow.Text, lblShuffleMinThrow.Content, customShuffle);
+                int shuffleMaxThrow = ParseInt(txtShuffleMaxThrow.Text, lblShuffleMaxThrow.Content, customShuffle);
 
                 Properties.Settings.Default.Player1Name = txtName1.Text;
                 Properties.Settings.Default.Player2Name = txtName2.Text;
@@ -82,32 +109,19 @@ namespace Marias.App
                 }
 
 
-                Properties.Settings.Default.PriceBase = ParseDecimal(txtPriceBase.Text, lblPriceBase.Content, true);
-                Properties.Settings.Default.Price7 = ParseInt(txtPrice7.Text, lblPrice7.Content, true);
-                Properties.Settings.Default.Price100 = ParseInt(txtPrice100.Text, lblPrice100.Content, true);
-                Properties.Settings.Default.PriceBetl = ParseInt(txtPriceBetl.Text, lblPriceBetl.Content, true);
-                Properties.Settings.Default.PriceDurch = ParseInt(txtPriceDurch.Text, lblPriceDurch.Content, true);
-                Properties.Settings.Default.PriceQuiet7 = ParseInt(txtPriceQuiet7.Text, lblPriceQuiet7.Content, true);
+                Properties.Settings.Default.PriceBase = priceBase;
+                Properties.Settings.Default.Price7 = price7;
+                Properties.Settings.Default.Price100 = price100;
+                Properties.Settings.Default.PriceBetl = priceBetl;
+                Properties.Settings.Default.PriceDurch = priceDurch;
+                Properties.Settings.Default.PriceQuiet7 = priceQuiet7;
                 Properties.Settings.Default.Play7WithFlek = cbxPlay7WithFlek.IsChecked == true;
                 Properties.Settings.Default.SortHands = cbxSortHands.IsChecked == true;
-
-                // 0 is shuffle and cut, 1 is cut only, 2 is custom; Window_Loaded treats any value
-                // other than 0 or 1 as custom.
-                if (rbtShuffleAndCut.IsChecked == true)
-                    Properties.Settings.Default.ShuffleMode = 0;
-                else if (rbtCutOnly.IsChecked == true)
-                    Properties.Settings.Default.ShuffleMode = 1;
-                else
-                    Properties.Settings.Default.ShuffleMode = 2;
-
-                // Count and throw sizes must be positive only in custom mode, because the cut-only
-                // preset fills them with 0. Cuts must be at least 1 in every mode, and every
-                // preset writes 1.
-                bool customShuffle = Properties.Settings.Default.ShuffleMode == 2;
-                Properties.Settings.Default.ShuffleCount = ParseInt(txtShuffleCount.Text, lblShuffleCount.Content, customShuffle);
-                Properties.Settings.Default.ShuffleCuts = ParseInt(txtShuffleCuts.Text, lblShuffleCuts.Content, true);
-                Properties.Settings.Default.ShuffleMinThrow = ParseInt(txtShuffleMinThrow.Text, lblShuffleMinThrow.Content, customShuffle);
-                Properties.Settings.Default.ShuffleMaxThrow = ParseInt(txtShuffleMaxThrow.Text, lblShuffleMaxThrow.Content, customShuffle);
+                Properties.Settings.Default.ShuffleMode = shuffleMode;
+                Properties.Settings.Default.ShuffleCount = shuffleCount;
+                Properties.Settings.Default.ShuffleCuts = shuffleCuts;
+                Properties.Settings.Default.ShuffleMinThrow = shuffleMinThrow;
+                Properties.Settings.Default.ShuffleMaxThrow = shuffleMaxThrow;
                 // Rotation is stored in the Game settings, so both settings objects are saved
                 // below.
                 Game.Properties.Settings.Default.EnableRotation = chbRotation.IsChecked == true;

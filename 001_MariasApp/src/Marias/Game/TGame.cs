@@ -364,8 +364,9 @@ namespace Marias.Game
                     if (FMode.IsGood)
                     {
                         var gameId = _gameId;
-                        FMode.SetNumber(MariasDialogs.BadQuestion());
+                        int badMode = MariasDialogs.BadQuestion();
                         if (_gameId != gameId) return; // Dialog from previously aborted task ignored (due to back navigation)
+                        FMode.SetNumber(badMode);
                     }
                 }
 
