@@ -9,7 +9,7 @@ namespace Marias.Game
     class TSuit
     {
         private int FIndex;
-        private TSuitCards FCards;
+        private TSuitCards FCards = new TSuitCards();
         private int FCount;
         private TTalonCards FTalon;
         private int FBetlStart;
@@ -100,7 +100,6 @@ namespace Marias.Game
             FCount = ASuit.Count;
             // Cards are copied value by value, but the talon object is shared with the source, not
             // duplicated.
-            FCards = new TSuitCards();
             for (int I = 1; I <= 8; I++)
                 FCards[I] = ASuit.Cards[I];
             FTalon = ASuit.Talon;
