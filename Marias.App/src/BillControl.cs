@@ -288,7 +288,7 @@ namespace Marias.App
 			F_PriceOfGame = 0;
 			F_PriceOfSeven = 0;
 			// A skipped hand is not played out: a pay offer books the game lost at double price,
-			// otherwise won at single price. Mode 2 adds a won seven but counts the game lost once
+			// otherwise won at single price. A seven adds a won seven but counts the game lost once
 			// it was fleked.
 			if (F_ASkipped)
 			{
@@ -297,7 +297,7 @@ namespace Marias.App
 					F_PriceOfGame = 2;
 				else
 					F_PriceOfGame = 1;
-				if (AMode.Number == 2)
+				if (AMode.Number == GameMode.gm7)
 				{
 					F_PriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.Price7;
 					GotSeven = true;
@@ -418,12 +418,12 @@ namespace Marias.App
 			{
 				switch (AMode.Number)
 				{
-					case 1: // Case #1
+					case GameMode.gmGame:
 						if (AMode.PayOffer)
 							txtBill.Text += "\nZaplacená hra";
 						else txtBill.Text += "\nNefleknutá hra";
 						break;
-					case 2: // Case #2
+					case GameMode.gm7:
 						if (AFlek.Game == 1) txtBill.Text += "\nHlášená sedma, 1x flek na hru";
 							else
 								txtBill.Text += "\nNefleknutá sedma";

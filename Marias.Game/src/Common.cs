@@ -79,10 +79,9 @@ namespace Marias.Game
 
         public void AddCard(int ACard)
         {
-            // Holder records whose card it is. State 1 marks it as in that hand; 2 marks a card
-            // seen going to the talon.
+            // Holder records whose card it is; the state marks it as in that hand.
             FCards[ACard].Holder = FIndex;
-            FCards[ACard].State = 1;
+            FCards[ACard].State = CardState.stInHand;
             FHand.AddCard(ACard);
         }
 
@@ -93,7 +92,7 @@ namespace Marias.Game
             for (int i = 1; i <= 32; i++)
             {
                 FCards[i].Holder = 0;
-                FCards[i].State = 0;
+                FCards[i].State = CardState.stUnknown;
             }
             FHand.Init();
             FTrumpCall = false;
@@ -165,7 +164,7 @@ namespace Marias.Game
 
         public bool Got(int ACard)
         {
-            return (FCards[ACard].Holder == FIndex) && (FCards[ACard].State == 1);
+            return (FCards[ACard].Holder == FIndex) && (FCards[ACard].State == CardState.stInHand);
         }
 
         public bool GotCall(int ASuit)
@@ -326,16 +325,16 @@ namespace Marias.Game
             ATalon = FEst.Talon;
             FHand.DropCard(ATalon[1]);
             FHand.DropCard(ATalon[2]);
-            FCards[ATalon[1]].State = 2;
-            FCards[ATalon[2]].State = 2;
+            FCards[ATalon[1]].State = CardState.stInTalon;
+            FCards[ATalon[2]].State = CardState.stInTalon;
             FTalonPower = Global.ValueI(ATalon[1]) + Global.ValueI(ATalon[2]);
         }
 
         public void ForgetTalon()
         {
             for (int i = 1; i <= 32; i++)
-                if (FCards[i].State == 2)
-                    FCards[i].State = 0;
+                if (FCards[i].State == CardState.stInTalon)
+                    FCards[i].State = CardState.stUnknown;
         }
 
         public bool SuitReply()
@@ -481,7 +480,7 @@ namespace Marias.Game
             else
             {
                 FEst.EstGoodDefence();
-                if ((AMode.Number == 1) || (AMode.Number == 2))
+                if ((AMode.Number == TGameMode.mtGameClassic) || (AMode.Number == TGameMode.mtGameCompare))
                 {
                     delta = gfGame;
 
@@ -744,14 +743,14 @@ namespace Marias.Game
 
         public void MarkTalon(TTalon ATalon)
         {
-            FCards[ATalon.GetCard(1)].State = 2;
-            FCards[ATalon.GetCard(2)].State = 2;
+            FCards[ATalon.GetCard(1)].State = CardState.stInTalon;
+            FCards[ATalon.GetCard(2)].State = CardState.stInTalon;
         }
 
         public void TakeCard(int ACard)
         {
             FHand.AddCard(ACard);
-            Remember(ACard, FIndex, 1);
+            Remember(ACard, FIndex, CardState.stInHand);
         }
     }
 }

@@ -58,12 +58,12 @@ namespace Marias.Game
         public int GetNumber()
         {
             int R;
-            if (Betl) R = 5;
+            if (Betl) R = GameMode.gmBetl;
             else
-                if (Durch) R = 6;
+                if (Durch) R = GameMode.gmDurch;
             else
             {
-                R = 1;
+                R = GameMode.gmGame;
                 if (G7) R++;
                 if (G100) R += 2;
             }
@@ -79,21 +79,21 @@ namespace Marias.Game
             G100 = false;
             Betl = false;
             Durch = false;
-            if (AValue != 5 && AValue != 6)
+            if (AValue != GameMode.gmBetl && AValue != GameMode.gmDurch)
             {
-                if (AValue == 2 || AValue == 4) G7 = true;
-                if (AValue == 3 || AValue == 4) G100 = true;
+                if (AValue == GameMode.gm7 || AValue == GameMode.gm107) G7 = true;
+                if (AValue == GameMode.gm100 || AValue == GameMode.gm107) G100 = true;
             }
             else
             {
-                if (AValue == 5) Betl = true;
-                if (AValue == 6) Durch = true;
+                if (AValue == GameMode.gmBetl) Betl = true;
+                if (AValue == GameMode.gmDurch) Durch = true;
             }
         }
 
         public bool IsGood
         {
-            get { return Number != 5 && Number != 6; }
+            get { return Number != GameMode.gmBetl && Number != GameMode.gmDurch; }
         }
     }
 }

@@ -166,9 +166,8 @@ namespace Marias.Game {
         }
         
         public bool GotCallK(int ASuit, int APlayer) {
-            // Value 7 is used as this suit's call K. State 1 is taken as the card still being in
-            // hand and not yet played.
-            return FCards[CardI(ASuit, 7)].Holder == APlayer && FCards[CardI(ASuit, 7)].State == 1;
+            // Value 7 is used as this suit's call K. In hand means the card is not yet played.
+            return FCards[CardI(ASuit, 7)].Holder == APlayer && FCards[CardI(ASuit, 7)].State == CardState.stInHand;
         }
         
         /// <summary>

@@ -85,7 +85,7 @@ namespace Marias.Game
             // value as held in hand (1), any other state as seen elsewhere (2).
             for (int I = 1; I <= 32; I++)
                 if ((SuitI(I) == FIndex) && (ACards[I].Holder > 0))
-                    if (ACards[I].State == 1)
+                    if (ACards[I].State == CardState.stInHand)
                     {
                         FCards[ValueI(I)] = 1;
                         FCount++;

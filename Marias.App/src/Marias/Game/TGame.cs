@@ -408,12 +408,12 @@ namespace Marias.Game
                     if (FFlek.Game == 1) FFlek.GameFirst = FCompass;
                 }
 
-                // Taking over with c makes this player the buyer of mode 6. The flek history is
+                // Taking over with c makes this player the buyer of a durch. The flek history is
                 // cleared, and gsBadSuit hands the talon to the new buyer on the next timer step.
                 if (c)
                 {
                     FBuyer = FPlayers[FCompass];
-                    FMode.SetNumber(6);
+                    FMode.SetNumber(GameMode.gmDurch);
                     FFlek.Init();
                     FState = GameState.gsBadSuit;
                     ShowGameInfos();
@@ -519,11 +519,11 @@ namespace Marias.Game
                     if (!FMode.A7 && !FMode.A100)
                     {
                         // With no "against" announcement, a game ends as gsSkipped instead of
-                        // being played in two cases: mode 1 with no fleks, or mode 2 with no seven
-                        // flek and at most one game flek (none, when Play7WithFlek is on).
+                        // being played in two cases: a plain game with no fleks, or a seven with no
+                        // seven flek and at most one game flek (none, when Play7WithFlek is on).
                         // BillAndContinue is told it was skipped.
-                        if (FMode.Number == 1 && FFlek.Game ==0 && FFlek.Seven==0) skipped = true;
-                        if (FMode.Number == 2 && FFlek.Game <= (Settings.Default.Play7WithFlek ? 0 : 1) && FFlek.Seven==0) skipped=true;
+                        if (FMode.Number == GameMode.gmGame && FFlek.Game ==0 && FFlek.Seven==0) skipped = true;
+                        if (FMode.Number == GameMode.gm7 && FFlek.Game <= (Settings.Default.Play7WithFlek ? 0 : 1) && FFlek.Seven==0) skipped=true;
                     }
                     if (skipped) FState = GameState.gsSkipped;
                     else 
@@ -551,11 +551,11 @@ namespace Marias.Game
         {
             // In a good game, playing a value-6 card of a suit where the player holds a call sends
             // it to that player's call box rather than the drop box. Before that, all players
-            // record ACard + 1 for this seat with kind 1.
+            // record ACard + 1 as in this seat's hand.
             if (FMode.IsGood && FPlayers[FCompass].GotCall(Global.SuitI(ACard)) && Global.ValueI(ACard) == 6)
             {
                 for (int i = 1; i <= 3; i++)
-                    FPlayers[i].Remember(ACard + 1, FCompass, 1);
+                    FPlayers[i].Remember(ACard + 1, FCompass, CardState.stInHand);
 
                 // CallBoxAnimated runs only while isAnimated is false and then sets it. Clearing
                 // it here lets exactly one callback from this drop continue the play.
@@ -571,7 +571,7 @@ namespace Marias.Game
             // FTricks, so AddCard must have run by the time the animation finishes.
             FPlayers[FCompass].Hand.DropCard(ACard);
             for (int i = 1; i <= 3; i++)
-                FPlayers[i].Remember(ACard, FCompass, 3);
+                FPlayers[i].Remember(ACard, FCompass, CardState.stInTrick);
             FTricks.AddCard(ACard, FCompass);
         }
 
@@ -942,7 +942,7 @@ namespace Marias.Game
                 FTricks.GetCurrentTrick().Holder = a.GetTrickHolder(FTricks.GetCurrentTrick());
                 FCompass = FTricks.GetCurrentTrick().Holder;
                 desktop.History.LogTrick(FTricks.Count, FTricks.GetCurrentTrick());
-                // Modes 5 and 6 can be lost in the middle of play. The count is advanced for the
+                // Betl and durch can be lost in the middle of play. The count is advanced for the
                 // trick just logged, the computer hands are shown, and the next timer step goes to
                 // scoring as gsCaught.
                 if (LostBetl() || LostDurch())
@@ -995,7 +995,7 @@ namespace Marias.Game
                 if (FBuyer.Index != 1)
                     if (CheckCascade()) return;
                 // A deal has 10 tricks. After the tenth, the game goes to scoring, or to gsCaught
-                // if the last trick broke mode 5 or 6.
+                // if the last trick broke a betl or durch.
                 if (FTricks.Count < 10)
                 {
                     FState = GameState.gsPlay;
@@ -1353,20 +1353,20 @@ namespace Marias.Game
         }
 
         /// <summary>
-        /// Mode 5 is lost as soon as the buyer holds any trick. Reads the current trick's Holder,
+        /// Betl is lost as soon as the buyer holds any trick. Reads the current trick's Holder,
         /// so it must run after that is set.
         /// </summary>
         public bool LostBetl()
         {
-            return (FMode.Number == 5 && FTricks.GetCurrentTrick().Holder == FBuyer.Index);
+            return (FMode.Number == GameMode.gmBetl && FTricks.GetCurrentTrick().Holder == FBuyer.Index);
         }
 
         /// <summary>
-        /// Mode 6 is lost as soon as any trick is held by someone other than the buyer.
+        /// Durch is lost as soon as any trick is held by someone other than the buyer.
         /// </summary>
         public bool LostDurch()
         {
-            return (FMode.Number == 6 && (FTricks.GetCurrentTrick().Holder != FBuyer.Index));
+            return (FMode.Number == GameMode.gmDurch && (FTricks.GetCurrentTrick().Holder != FBuyer.Index));
         }
 
         public void HideAll()
