@@ -36,20 +36,20 @@ namespace Marias.App
 			set { waves = value; }
 		}
 
-		private TGameMode F_AMode;
-		private int F_ATrumps;
-		private int F_ABuyer;
-		private TGameFlek F_AFlek;
-		private TTricks F_ATricks;
-		private TPlayers F_APlayers;
-		private bool F_ACaught;
-		private bool F_ASkipped;
-		private bool F_ACascade;
+		private TGameMode FMode;
+		private int FTrumps;
+		private int FBuyer;
+		private TGameFlek FFlek;
+		private TTricks FTricks;
+		private TPlayers FPlayers;
+		private bool FCaught;
+		private bool FSkipped;
+		private bool FCascade;
 		private bool Hearts;
-		private decimal F_Total;
+		private decimal FTotal;
 		private decimal MyTotal;
-		private string F;
-		private bool F_GotGame;
+		private string FLine;
+		private bool FGotGame;
 		private int D1;
 		private int D2;
 		private int PtsAttack;
@@ -59,8 +59,8 @@ namespace Marias.App
 		private bool KilledQuietSeven;
 		private bool QuietSevenA;
 		private bool KilledQuietSevenA;
-		private decimal F_PriceOfGame;
-		private decimal F_PriceOfSeven;
+		private decimal FPriceOfGame;
+		private decimal FPriceOfSeven;
 		private MainWindow _mainWindow;
 		private UIElement _parent;
 		
@@ -76,12 +76,12 @@ namespace Marias.App
 		
 		public bool ShowHandlerDialog( UIElement parent
 			, MainWindow mainWindow
-			, TGameMode FMode
+			, TGameMode mode
 			, int trumpSuit
 			, int buyer
-			, TGameFlek FFlek
-			, TTricks FTricks
-			, TPlayers FPlayers
+			, TGameFlek flek
+			, TTricks tricks
+			, TPlayers players
 			, List<PlayerStats> stats
 			, bool isCaught
 			, bool isSkipped
@@ -90,7 +90,7 @@ namespace Marias.App
 		{
 			_parent = parent;
 			_mainWindow = mainWindow;
-			MakeReport( FMode, trumpSuit, buyer, FFlek, FTricks, FPlayers, stats, isCaught, isSkipped, isCascade);
+			MakeReport( mode, trumpSuit, buyer, flek, tricks, players, stats, isCaught, isSkipped, isCascade);
 			int n = DialogHelper.ShowHandlerDialog(parent, this, 355, 285);
 			// Continue leaves 0 and yields true; Cancel yields false.
 			return n == 0 ? true : false;
@@ -148,14 +148,14 @@ namespace Marias.App
 		}
   
 		/// <summary>
-		/// Doubles F_PriceOfGame once for every 10 points from ALimit up to APts; e.g. APts 120
+		/// Doubles FPriceOfGame once for every 10 points from ALimit up to APts; e.g. APts 120
 		/// with limit 100 gives ×8. APts is a copy, so the caller's value is untouched.
 		/// </summary>
 		public void MultiCheck(int APts, int ALimit)
 		{
 			while (APts >= ALimit) 
 			{    
-				F_PriceOfGame *= (decimal)(2);
+				FPriceOfGame *= (decimal)(2);
 				APts -= 10;
 			}
 		}
@@ -164,17 +164,17 @@ namespace Marias.App
 		{
 			// In a cascade game the buyer's seven counts while the trump card of value 1 is still
 			// in the buyer's hand.
-			if (APlayer == F_ABuyer)
-				if (F_ACascade)
-					if (F_APlayers[F_ABuyer].Got(Global.CardI(F_ATrumps, 1))) 
+			if (APlayer == FBuyer)
+				if (FCascade)
+					if (FPlayers[FBuyer].Got(Global.CardI(FTrumps, 1))) 
 						return true;
       
 			bool result;
 			// Otherwise the seven counts only when the player put that card into the tenth trick
 			// and took it.
-			TTrick t = F_ATricks.GetTrick(10);
-			int mm = t.GetMove(APlayer);
-			if (t.Holder == APlayer && Global.SuitI(mm) == F_ATrumps && Global.ValueI(mm) == 1) result = true; else result = false;
+			TTrick t = FTricks.GetTrick(10);
+			int move = t.GetMove(APlayer);
+			if (t.Holder == APlayer && Global.SuitI(move) == FTrumps && Global.ValueI(move) == 1) result = true; else result = false;
 			return result;
 		}
   
@@ -183,11 +183,11 @@ namespace Marias.App
 			bool result = false;
     
 			// Before the tenth trick no seven can have been killed.
-			if (F_ATricks.Count < 10) return false;
+			if (FTricks.Count < 10) return false;
       
-			TTrick t = F_ATricks.GetTrick(10);
-			int mm = t.GetMove(APlayer);
-			if (Global.SuitI(mm) == F_ATrumps && Global.ValueI(mm) == 1)
+			TTrick t = FTricks.GetTrick(10);
+			int move = t.GetMove(APlayer);
+			if (Global.SuitI(move) == FTrumps && Global.ValueI(move) == 1)
 				if (t.Holder != APlayer) 
 					result = true;
       
@@ -196,19 +196,19 @@ namespace Marias.App
 		
 		public int GetDefencePoints()
 		{
-			return F_ATricks.GetPoints(Global.Next(F_ABuyer)) 
-				 + F_ATricks.GetPoints(Global.Next(Global.Next(F_ABuyer)));
+			return FTricks.GetPoints(Global.Next(FBuyer)) 
+				 + FTricks.GetPoints(Global.Next(Global.Next(FBuyer)));
 		}
 
 		public int GetDefenceCalls()
 		{
-			return F_APlayers[Global.Next(F_ABuyer)].Calls 
-				 + F_APlayers[Global.Next(Global.Next(F_ABuyer))].Calls;
+			return FPlayers[Global.Next(FBuyer)].Calls 
+				 + FPlayers[Global.Next(Global.Next(FBuyer))].Calls;
 		}
 
 		public int GetPoints(int APlayer)
 		{
-			return F_ATricks.GetPoints(APlayer) + F_APlayers[APlayer].Calls;
+			return FTricks.GetPoints(APlayer) + FPlayers[APlayer].Calls;
 		}
 
 		public int Get100Points(int ABuyer)
@@ -219,18 +219,18 @@ namespace Marias.App
 			// Calls.
 			int result = 90 - GetDefencePoints();
       
-			int ss = 0;
-			if (F_APlayers[ABuyer].TrumpCall) 
-				ss = 40; 
+			int callPoints = 0;
+			if (FPlayers[ABuyer].TrumpCall) 
+				callPoints = 40; 
 			else 
 			{
-				if (F_APlayers[ABuyer].Calls > 0) 
-					ss = 20;
+				if (FPlayers[ABuyer].Calls > 0) 
+					callPoints = 20;
 			}
       
-			if ((result + ss) >= 100) 
-				ss = F_APlayers[ABuyer].Calls;
-			result += ss;
+			if ((result + callPoints) >= 100) 
+				callPoints = FPlayers[ABuyer].Calls;
+			result += callPoints;
       
 			return result;
 		}
@@ -241,39 +241,39 @@ namespace Marias.App
 		public int GetA100Points()
 		{
 			int result = 0;
-			result += F_ATricks.GetPoints(D1);
-			result += F_ATricks.GetPoints(D2);
-			int ss = 0;
-			if (F_APlayers[D1].TrumpCall || F_APlayers[D2].TrumpCall) 
-				ss = 40; 
+			result += FTricks.GetPoints(D1);
+			result += FTricks.GetPoints(D2);
+			int callPoints = 0;
+			if (FPlayers[D1].TrumpCall || FPlayers[D2].TrumpCall) 
+				callPoints = 40; 
 			else 
 			{
-				if (F_APlayers[D1].Calls > 0 || F_APlayers[D2].Calls>0) 
-					ss = 20;
+				if (FPlayers[D1].Calls > 0 || FPlayers[D2].Calls>0) 
+					callPoints = 20;
 			}
       
-			if ((result + ss) >= 100) 
-				ss = F_APlayers[D1].Calls + F_APlayers[D2].Calls;
-			result += ss;
+			if ((result + callPoints) >= 100) 
+				callPoints = FPlayers[D1].Calls + FPlayers[D2].Calls;
+			result += callPoints;
 			return result;
 		}
 
 		public void MakeReport(TGameMode AMode, int ATrumps, int ABuyer, TGameFlek AFlek, TTricks ATricks, TPlayers APlayers, List<PlayerStats> stats, bool ACaught, bool ASkipped, bool ACascade)
 		{
-			F_AMode = AMode;
-			F_ATrumps = ATrumps;
-			F_ABuyer = ABuyer;
-			F_AFlek = AFlek;
-			F_ATricks = ATricks;
-			F_APlayers = APlayers;
-			F_ACaught = ACaught;
-			F_ASkipped = ASkipped;
-			F_ACascade = ACascade;
+			FMode = AMode;
+			FTrumps = ATrumps;
+			FBuyer = ABuyer;
+			FFlek = AFlek;
+			FTricks = ATricks;
+			FPlayers = APlayers;
+			FCaught = ACaught;
+			FSkipped = ASkipped;
+			FCascade = ACascade;
     
 			Hearts = false;
-			F_Total = 0;
+			FTotal = 0;
 			MyTotal = 0;
-			F_GotGame = false;
+			FGotGame = false;
     
 			//Attacker index = ABuyer
 			D1 = Global.Next(ABuyer);
@@ -285,57 +285,57 @@ namespace Marias.App
 			KilledQuietSeven = false;
 			QuietSevenA = false;
 			KilledQuietSevenA = false;
-			F_PriceOfGame = 0;
-			F_PriceOfSeven = 0;
+			FPriceOfGame = 0;
+			FPriceOfSeven = 0;
 			// A skipped hand is not played out: a pay offer books the game lost at double price,
 			// otherwise won at single price. A seven adds a won seven but counts the game lost once
 			// it was fleked.
-			if (F_ASkipped)
+			if (FSkipped)
 			{
-				F_GotGame = !AMode.PayOffer ? true : false;
+				FGotGame = !AMode.PayOffer ? true : false;
 				if ( AMode.PayOffer)
-					F_PriceOfGame = 2;
+					FPriceOfGame = 2;
 				else
-					F_PriceOfGame = 1;
+					FPriceOfGame = 1;
 				if (AMode.Number == GameMode.gm7)
 				{
-					F_PriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.Price7;
+					FPriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.Price7;
 					GotSeven = true;
-					if (AFlek.Game > 0) F_GotGame = false;
+					if (AFlek.Game > 0) FGotGame = false;
 				}
-				if (!F_GotGame) 
-					F_PriceOfGame = -F_PriceOfGame;
+				if (!FGotGame) 
+					FPriceOfGame = -FPriceOfGame;
 			}
 			else
 			{
 				if (AMode.IsGood)
 				{
-					F_PriceOfGame = 1;
+					FPriceOfGame = 1;
 					if (!AMode.A100)
 					{
 						PtsDefence = GetDefencePoints();
-						PtsAttack = 90 - PtsDefence + F_APlayers[F_ABuyer].Calls;
+						PtsAttack = 90 - PtsDefence + FPlayers[FBuyer].Calls;
 						PtsDefence += GetDefenceCalls();
-						F_GotGame = PtsAttack > PtsDefence;
+						FGotGame = PtsAttack > PtsDefence;
 					}
 					else
 					{
 						// Hundred against is priced from the buyer's side, so it starts negative;
 						// the sign flip below turns it positive only when the defence stays under
 						// 100.
-						F_PriceOfGame = -F_PriceOfGame * (decimal)Marias.App.Properties.Settings.Default.Price100;
+						FPriceOfGame = -FPriceOfGame * (decimal)Marias.App.Properties.Settings.Default.Price100;
 						PtsAttack = GetA100Points();
-						PtsDefence = GetPoints(F_ABuyer);
-						F_GotGame = PtsAttack >= 100;
-						if (F_GotGame) 
+						PtsDefence = GetPoints(FBuyer);
+						FGotGame = PtsAttack >= 100;
+						if (FGotGame) 
 							MultiCheck(PtsAttack, 110); else MultiCheck(PtsDefence, 40);
 					}
 					if (AMode.G100)
 					{
-						F_PriceOfGame = F_PriceOfGame * (decimal)Marias.App.Properties.Settings.Default.Price100;
-						PtsAttack = Get100Points(F_ABuyer);
-						F_GotGame = PtsAttack >= 100;
-						if (F_GotGame) 
+						FPriceOfGame = FPriceOfGame * (decimal)Marias.App.Properties.Settings.Default.Price100;
+						PtsAttack = Get100Points(FBuyer);
+						FGotGame = PtsAttack >= 100;
+						if (FGotGame) 
 							MultiCheck(PtsAttack, 110); else MultiCheck(PtsDefence, 40);
 					}
 					if (!AMode.G100 && !AMode.A100)
@@ -345,46 +345,46 @@ namespace Marias.App
 						MultiCheck(PtsAttack, 100);
 						MultiCheck(PtsDefence, 100);
 					}
-					if (!F_GotGame) F_PriceOfGame = -F_PriceOfGame;
+					if (!FGotGame) FPriceOfGame = -FPriceOfGame;
 
 					if (AMode.G7)
 					{
-						F_PriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.Price7;
-						GotSeven = Got7(F_ABuyer);
+						FPriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.Price7;
+						GotSeven = Got7(FBuyer);
 						if (!GotSeven) 
-							F_PriceOfSeven = -F_PriceOfSeven;
+							FPriceOfSeven = -FPriceOfSeven;
 					}
 					if (AMode.A7)
 					{
-						F_PriceOfSeven = (decimal)(-Marias.App.Properties.Settings.Default.Price7);
+						FPriceOfSeven = (decimal)(-Marias.App.Properties.Settings.Default.Price7);
 						GotSeven = Got7(AMode.A7Buyer);
 						if (!GotSeven) 
-							F_PriceOfSeven = -F_PriceOfSeven;
+							FPriceOfSeven = -FPriceOfSeven;
 					}
 					if (!AMode.G7 && !AMode.A7)
 					{
-						// These checks run in sequence and each match overwrites F_PriceOfSeven,
+						// These checks run in sequence and each match overwrites FPriceOfSeven,
 						// so when more than one flag is set the last one decides the price and the
 						// buyer's own seven outranks a defender's.
-						if ((Got7(Global.Next(F_ABuyer)) || Got7(Global.Next(Global.Next(F_ABuyer)))))
+						if ((Got7(Global.Next(FBuyer)) || Got7(Global.Next(Global.Next(FBuyer)))))
 						{
 							QuietSevenA = true;
-							F_PriceOfSeven = (decimal)(-Marias.App.Properties.Settings.Default.PriceQuiet7);
+							FPriceOfSeven = (decimal)(-Marias.App.Properties.Settings.Default.PriceQuiet7);
 						}
-						if ((GotKilled7(Global.Next(F_ABuyer)) || GotKilled7(Global.Next(Global.Next(F_ABuyer)))))
+						if ((GotKilled7(Global.Next(FBuyer)) || GotKilled7(Global.Next(Global.Next(FBuyer)))))
 						{
 							KilledQuietSevenA = true;
-							F_PriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.PriceQuiet7;
+							FPriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.PriceQuiet7;
 						}
-						if (Got7(F_ABuyer))
+						if (Got7(FBuyer))
 						{
 							QuietSeven = true;
-							F_PriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.PriceQuiet7;
+							FPriceOfSeven = (decimal)Marias.App.Properties.Settings.Default.PriceQuiet7;
 						}
-						if (GotKilled7(F_ABuyer))
+						if (GotKilled7(FBuyer))
 						{
 							KilledQuietSeven = true;
-							F_PriceOfSeven = (decimal)(-Marias.App.Properties.Settings.Default.PriceQuiet7);
+							FPriceOfSeven = (decimal)(-Marias.App.Properties.Settings.Default.PriceQuiet7);
 						}
 					}
 
@@ -392,29 +392,29 @@ namespace Marias.App
 				else
 				{
 					if (AMode.Betl)
-						F_PriceOfGame = (decimal)Marias.App.Properties.Settings.Default.PriceBetl;
+						FPriceOfGame = (decimal)Marias.App.Properties.Settings.Default.PriceBetl;
 					if (AMode.Durch)
-						F_PriceOfGame = (decimal)Marias.App.Properties.Settings.Default.PriceDurch;
+						FPriceOfGame = (decimal)Marias.App.Properties.Settings.Default.PriceDurch;
 					if (ACaught) 
-						F_PriceOfGame = -F_PriceOfGame;
-					F_GotGame = !ACaught;
+						FPriceOfGame = -FPriceOfGame;
+					FGotGame = !ACaught;
 				}
 			}
     
 			// Game and seven are each scaled by PriceBase and doubled per flek on their own count,
 			// so they can carry different fleks.
-			F_PriceOfGame = F_PriceOfGame * (decimal)Marias.App.Properties.Settings.Default.PriceBase;
-			F_PriceOfGame = F_PriceOfGame * (decimal)Multiplier(AFlek.Game);
-			F_PriceOfSeven = F_PriceOfSeven * (decimal)Marias.App.Properties.Settings.Default.PriceBase;
-			F_PriceOfSeven = F_PriceOfSeven * (decimal)Multiplier(AFlek.Seven);
-			F_Total = F_PriceOfGame + F_PriceOfSeven;
+			FPriceOfGame = FPriceOfGame * (decimal)Marias.App.Properties.Settings.Default.PriceBase;
+			FPriceOfGame = FPriceOfGame * (decimal)Multiplier(AFlek.Game);
+			FPriceOfSeven = FPriceOfSeven * (decimal)Marias.App.Properties.Settings.Default.PriceBase;
+			FPriceOfSeven = FPriceOfSeven * (decimal)Multiplier(AFlek.Seven);
+			FTotal = FPriceOfGame + FPriceOfSeven;
 			// Hearts doubles the whole sum, seven included, only in a good game with trump suit 1.
 			Hearts = AMode.IsGood && ATrumps == 1;
-			if (Hearts) F_Total *= 2;
+			if (Hearts) FTotal *= 2;
     
 			txtBill.Text = string.Empty;
     
-			if (F_ASkipped)
+			if (FSkipped)
 			{
 				switch (AMode.Number)
 				{
@@ -434,62 +434,62 @@ namespace Marias.App
 			{
 				if (AMode.IsGood) 
 					if (!AMode.A100 && !AMode.G100) 
-						if (F_GotGame) F = "Vyhraná hra"; 
-					else F = "Prohraná hra"; 
-				else if (F_GotGame) F = "Vyhraná kilo";
-					else F = "Prohrané kilo";
+						if (FGotGame) FLine = "Vyhraná hra"; 
+					else FLine = "Prohraná hra"; 
+				else if (FGotGame) FLine = "Vyhraná kilo";
+					else FLine = "Prohrané kilo";
 				else
 				{
-					if (AMode.Betl) if (F_GotGame) F = "Vyhraný betl"; 
-							else F = "Prohraná betl";
+					if (AMode.Betl) if (FGotGame) FLine = "Vyhraný betl"; 
+							else FLine = "Prohraná betl";
 					if (AMode.Durch)
-						if (F_GotGame) F = "Vyhraný durch"; 
-							else F = "Prohraný durch";
+						if (FGotGame) FLine = "Vyhraný durch"; 
+							else FLine = "Prohraný durch";
 				}
 								
 				if (AMode.IsGood) 
-					F = F + " (" + PtsAttack + ":" + PtsDefence + ")";
+					FLine = FLine + " (" + PtsAttack + ":" + PtsDefence + ")";
 				if (AFlek.Game > 0) 
-					F = F + ", " + AFlek.Game + "x flek";
+					FLine = FLine + ", " + AFlek.Game + "x flek";
 				
 				// Hundred against is stored from the buyer's side, so the line shows it negated,
 				// as the defenders' result.
 				if (AMode.A100)
-					F = F + ": " + (-F_PriceOfGame).ToString("N");
+					FLine = FLine + ": " + (-FPriceOfGame).ToString("N");
 				else
-					F = F + ": " + F_PriceOfGame.ToString("N");
-				txtBill.Text += "\n" + F;
+					FLine = FLine + ": " + FPriceOfGame.ToString("N");
+				txtBill.Text += "\n" + FLine;
 				if (AMode.G7)
 				{
 					if (GotSeven) 
-						F = "Vyhraná sedma";
-					else F = "Prohraná sedma";
-					if (AFlek.Seven > 0) F += ", " + AFlek.Seven + "x flek";
-					F = F + ": " + F_PriceOfSeven.ToString("N");
-					txtBill.Text += "\n" + F;
+						FLine = "Vyhraná sedma";
+					else FLine = "Prohraná sedma";
+					if (AFlek.Seven > 0) FLine += ", " + AFlek.Seven + "x flek";
+					FLine = FLine + ": " + FPriceOfSeven.ToString("N");
+					txtBill.Text += "\n" + FLine;
 				}
 				
 				if ( AMode.A7 )
 				{
 					if (GotSeven) 
-						F = "Vyhraná sedma proti";
+						FLine = "Vyhraná sedma proti";
 					else 
-						F = "Prohraná sedma proti";
+						FLine = "Prohraná sedma proti";
 					
-					if (AFlek.Seven > 0) F = F + ", " + AFlek.Seven + "x flek";
+					if (AFlek.Seven > 0) FLine = FLine + ", " + AFlek.Seven + "x flek";
 					// Seven against is likewise shown negated, from the defenders' side.
-					F = F + ": " + (-F_PriceOfSeven);
-					txtBill.Text += "\n" + F;
+					FLine = FLine + ": " + (-FPriceOfSeven);
+					txtBill.Text += "\n" + FLine;
 				}
 				
 				if (QuietSeven)
-					txtBill.Text += "\nTichá sedma: " + F_PriceOfSeven.ToString("N");
+					txtBill.Text += "\nTichá sedma: " + FPriceOfSeven.ToString("N");
 				if (KilledQuietSeven)
-					txtBill.Text += "\nZabitá tichá sedma: " + F_PriceOfSeven.ToString("N");
+					txtBill.Text += "\nZabitá tichá sedma: " + FPriceOfSeven.ToString("N");
 				if (QuietSevenA)
-					txtBill.Text += "\nTichá sedma proti: " + F_PriceOfSeven.ToString("N");
+					txtBill.Text += "\nTichá sedma proti: " + FPriceOfSeven.ToString("N");
 				if (KilledQuietSevenA)
-					txtBill.Text += "\nZabitá tichá sedma proti: " + F_PriceOfSeven.ToString("N");
+					txtBill.Text += "\nZabitá tichá sedma proti: " + FPriceOfSeven.ToString("N");
 			}
     
 			if (Hearts) txtBill.Text += "\nČervené jsou dražší.";
@@ -497,35 +497,35 @@ namespace Marias.App
 			txtBill.Text += "\n-------------------------------------";
     
 			MyTotal = 0;
-			if ((F_Total) == 0) txtBill.Text += "\nJe to zadarmo.";
+			if ((FTotal) == 0) txtBill.Text += "\nJe to zadarmo.";
 			else
 			{
 				// Player 1's share: as buyer both defenders pay, giving twice the total; as a
 				// defender, one share against the buyer.
-				if (F_ABuyer == 1) MyTotal = F_Total * 2;
-					else MyTotal = -F_Total;
+				if (FBuyer == 1) MyTotal = FTotal * 2;
+					else MyTotal = -FTotal;
 				if (MyTotal < 0) txtBill.Text += "\n" + string.Format("Přišel jsi o {0:N}", Math.Abs(MyTotal)); 
 				else txtBill.Text += "\n" + string.Format("Získal jsi {0:N}", Math.Abs(MyTotal));
 			}
 			
 			// The buyer gains twice what each defender loses, so the three balances net to zero. A
 			// buyer outside 1 to 3 moves no balance.
-			switch (F_ABuyer)
+			switch (FBuyer)
 			{
 				case 1: 
-					Marias.App.Properties.Settings.Default.Player1Balance += 2 * F_Total;
-					Marias.App.Properties.Settings.Default.Player2Balance -= F_Total;
-					Marias.App.Properties.Settings.Default.Player3Balance -= F_Total;
+					Marias.App.Properties.Settings.Default.Player1Balance += 2 * FTotal;
+					Marias.App.Properties.Settings.Default.Player2Balance -= FTotal;
+					Marias.App.Properties.Settings.Default.Player3Balance -= FTotal;
 					break;
 				case 2: 
-					Marias.App.Properties.Settings.Default.Player2Balance += 2 * F_Total;
-					Marias.App.Properties.Settings.Default.Player3Balance -= F_Total;
-					Marias.App.Properties.Settings.Default.Player1Balance -= F_Total;
+					Marias.App.Properties.Settings.Default.Player2Balance += 2 * FTotal;
+					Marias.App.Properties.Settings.Default.Player3Balance -= FTotal;
+					Marias.App.Properties.Settings.Default.Player1Balance -= FTotal;
 					break;
 				case 3: 
-					Marias.App.Properties.Settings.Default.Player3Balance += 2 * F_Total;
-					Marias.App.Properties.Settings.Default.Player1Balance -= F_Total;
-					Marias.App.Properties.Settings.Default.Player2Balance -= F_Total;
+					Marias.App.Properties.Settings.Default.Player3Balance += 2 * FTotal;
+					Marias.App.Properties.Settings.Default.Player1Balance -= FTotal;
+					Marias.App.Properties.Settings.Default.Player2Balance -= FTotal;
 					break;
 			}
 
@@ -535,26 +535,26 @@ namespace Marias.App
 			// record is left alone. A zero total counts as a loss.
 			if (!AMode.A100 && !AMode.A7) // Attacker statistics
 			{
-				PlayerStats p = stats[F_ABuyer-1];
-				if (F_Total > 0) 
+				PlayerStats p = stats[FBuyer-1];
+				if (FTotal > 0) 
 					p.Attack[GameType].Wins++; 
 				else
 					p.Attack[GameType].Losses++; 
 			}
 			// The first player to flek the game gets the opposite result as a defender.
-			if (F_AFlek.Game > 0) // Game first defender
+			if (FFlek.Game > 0) // Game first defender
 			{
-				PlayerStats p = stats[F_AFlek.GameFirst-1];
-				if (F_Total > 0) 
+				PlayerStats p = stats[FFlek.GameFirst-1];
+				if (FTotal > 0) 
 					p.Defence[GameType].Losses++; 
 				else
 					p.Defence[GameType].Wins++; 
 			}
-			if (F_AFlek.Seven > 0)
-				if (F_AFlek.Game == 0 || F_AFlek.Game > 0 && F_AFlek.GameFirst != F_AFlek.SevenFirst)
+			if (FFlek.Seven > 0)
+				if (FFlek.Game == 0 || FFlek.Game > 0 && FFlek.GameFirst != FFlek.SevenFirst)
 				{
-					PlayerStats p = stats[F_AFlek.SevenFirst-1]; // Seven first defender
-					if (F_Total > 0) 
+					PlayerStats p = stats[FFlek.SevenFirst-1]; // Seven first defender
+					if (FTotal > 0) 
 						p.Defence[GameType].Losses++; 
 					else  
 						p.Defence[GameType].Wins++; 
@@ -564,20 +564,20 @@ namespace Marias.App
 			if (AMode.A7 && AMode.A100) GameType = 3;
 			if (AMode.A7 && !AMode.A100) GameType = 1;
 			if (!AMode.A7 && AMode.A100) GameType = 2;
-			int player2 = Global.Next(F_ABuyer);
+			int player2 = Global.Next(FBuyer);
 			int player3 = Global.Next(player2);
-			if (F_Total > 0)
+			if (FTotal > 0)
 			{
-				// Money keeps unsigned amounts; the sign of F_Total picks the column.
-				stats[F_ABuyer-1].Money[GameType].Wins        += Math.Abs(2 * F_Total);
-				stats[player2-1].Money[GameType].Losses += Math.Abs(F_Total);
-				stats[player3-1].Money[GameType].Losses += Math.Abs(F_Total);
+				// Money keeps unsigned amounts; the sign of FTotal picks the column.
+				stats[FBuyer-1].Money[GameType].Wins        += Math.Abs(2 * FTotal);
+				stats[player2-1].Money[GameType].Losses += Math.Abs(FTotal);
+				stats[player3-1].Money[GameType].Losses += Math.Abs(FTotal);
 			}
 			else
 			{
-				stats[F_ABuyer-1].Money[GameType].Losses      += Math.Abs(2 * F_Total);
-				stats[player2-1].Money[GameType].Wins   += Math.Abs(F_Total);
-				stats[player3-1].Money[GameType].Wins   += Math.Abs(F_Total);
+				stats[FBuyer-1].Money[GameType].Losses      += Math.Abs(2 * FTotal);
+				stats[player2-1].Money[GameType].Wins   += Math.Abs(FTotal);
+				stats[player3-1].Money[GameType].Wins   += Math.Abs(FTotal);
 			}
 			
 			_mainWindow.UpdateBalances();

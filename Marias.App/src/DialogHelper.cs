@@ -33,16 +33,16 @@ namespace Marias.App
       parent.IsEnabled = false;
       dialog.HideRequest = false;
 
-      var tc = dialog as UserControl;
+      var control = dialog as UserControl;
       while (!dialog.HideRequest)
       {
         // Without this exit the loop would spin forever once the application closes, because no
         // handler would run to set HideRequest.
-        if (tc.Dispatcher.HasShutdownStarted || tc.Dispatcher.HasShutdownFinished)
+        if (control.Dispatcher.HasShutdownStarted || control.Dispatcher.HasShutdownFinished)
           break;
         // Invoking an empty delegate at Background priority lets higher-priority messages such as
         // input, layout and render run first, so the dialog stays usable while this call blocks.
-        tc.Dispatcher.Invoke(DispatcherPriority.Background, new ThreadStart(delegate { }));
+        control.Dispatcher.Invoke(DispatcherPriority.Background, new ThreadStart(delegate { }));
         System.Threading.Thread.Sleep(20);
       }
       parent.IsEnabled = true;

@@ -48,11 +48,11 @@ namespace Marias.App
             return ret;
         }
 
-        public static bool BillAndContinue(TGameMode FMode, int trumpSuit, int buyer, TGameFlek FFlek, TTricks FTricks, TPlayers FPlayers, List<PlayerStats> stats, bool isCaught, bool isSkipped, bool isCascade)
+        public static bool BillAndContinue(TGameMode mode, int trumpSuit, int buyer, TGameFlek flek, TTricks tricks, TPlayers players, List<PlayerStats> stats, bool isCaught, bool isSkipped, bool isCascade)
         {
             // The menu stays disabled while the settlement dialog is open.
             MainWindow.menu1.IsEnabled = false;
-            var res = MainWindow.billForm.ShowHandlerDialog(MainWindow.canvas1, MainWindow, FMode, trumpSuit, buyer, FFlek, FTricks, FPlayers, stats, isCaught, isSkipped,isCascade);
+            var res = MainWindow.billForm.ShowHandlerDialog(MainWindow.canvas1, MainWindow, mode, trumpSuit, buyer, flek, tricks, players, stats, isCaught, isSkipped,isCascade);
             MainWindow.menu1.IsEnabled = true;
             return res;
         }

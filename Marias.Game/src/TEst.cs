@@ -325,13 +325,13 @@ namespace Marias.Game
         /// A hundred is rated only when the game estimate reaches 80 and at least one call is held.
         /// The leaks total then sets the chance, and the trump conditions can reset it to zero.
         /// </summary>
-        public void GetPts100(int Est, TSuits Temp)
+        public void GetPts100(int Est, TSuits ASuits)
         {
             FPts100 = 0;
             if (Est < 80) return;
             if (Calls() == 0) return;
             int Leaks = 0;
-            for (int I = 1; I <= 4; I++) Leaks += Temp[I].Leaks();
+            for (int I = 1; I <= 4; I++) Leaks += ASuits[I].Leaks();
             if (Leaks < 15) FPts100 = 100;
             else
                 if (Leaks <= 20) FPts100 = 90;
@@ -352,19 +352,19 @@ namespace Marias.Game
             if (Calls() == 0) FPts100 = 0;
         }
         
-        public void GetPts7(TSuits Temp)
+        public void GetPts7(TSuits ASuits)
         {
             FPts7 = 0;
-            if (Temp[FTrumps].Got(1))
+            if (ASuits[FTrumps].Got(1))
             {
-                if (Temp[FTrumps].Count > 5)
+                if (ASuits[FTrumps].Count > 5)
                     FPts7 = 100;
-                if (Temp[FTrumps].Count == 5)
+                if (ASuits[FTrumps].Count == 5)
                     FPts7 = 70;
-                if (Temp[FTrumps].Count == 4)
+                if (ASuits[FTrumps].Count == 4)
                 {
                     if (Aces() >= 1) FPts7 = 70;
-                    if (Temp[FTrumps].Call()) FPts7 = 70;
+                    if (ASuits[FTrumps].Call()) FPts7 = 70;
                 }
             }
         }
@@ -391,7 +391,7 @@ namespace Marias.Game
                 {
                     if (ATalon > 1) AT[j] = AT[j] + 1;
 
-                    int Temp = 0;
+                    int Pts = 0;
                     // Number of hand cards that are neither trumps nor a 4 or an 8, less the two
                     // discards. When it is negative, that many discards must come from trumps, so
                     // only those talon splits are allowed.
@@ -407,15 +407,15 @@ namespace Marias.Game
                         {
                             N[n].Init(FCards);
                             N[n].EstGood(AT[n], N[FTrumps], true);
-                            Temp = Temp + N[n].Points;
+                            Pts = Pts + N[n].Points;
                             // Each trump laid away costs 10 points on top of the suit's own score.
-                            if (n == FTrumps && AT[n] > 0) Temp -= 10*AT[n];
+                            if (n == FTrumps && AT[n] > 0) Pts -= 10*AT[n];
                         }
 
-                        if (Temp >= FPtsGame)
+                        if (Pts >= FPtsGame)
                         {
-                            FPtsGame = Temp;
-                            GetPts100(Temp, N);
+                            FPtsGame = Pts;
+                            GetPts100(Pts, N);
                             GetPts7(N);
                             FTalon[1] = N[i].Talon[1];
                             FTalon[2] = N[j].Talon[1];

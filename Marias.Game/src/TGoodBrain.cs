@@ -400,13 +400,13 @@ namespace Marias.Game {
             TCard C1 = GetTrickCard(1);
             if (FTricks.Compass == 2) {
                 int UN = UpperNotDown(SuitI(C1.Index));
-                // ENdord is 0 when no outstanding top card exists, so Ord < ENdord then fails.
-                int Ord = OrderOfValue(C1.Index), ENdord;
-                if (UN > 0) ENdord = OrderOfValue(UN); else ENdord = 0;
+                // UNOrd is 0 when no outstanding top card exists, so Ord < UNOrd then fails.
+                int Ord = OrderOfValue(C1.Index), UNOrd;
+                if (UN > 0) UNOrd = OrderOfValue(UN); else UNOrd = 0;
                 if (C1.Holder == FEnemy) {
                     // The enemy led, the ally can follow and may hold a higher card. This is "oil"
                     // when that top card is not a trump, or when a trump lead is not an X.
-                    if (GotSuit(SuitI(C1.Index), FAlly) && Ord < ENdord && !NotGotHigher(C1.Index, FAlly)) {
+                    if (GotSuit(SuitI(C1.Index), FAlly) && Ord < UNOrd && !NotGotHigher(C1.Index, FAlly)) {
                         if (SuitI(UN) != FTrumps) Result = true; else Result = !IsX(C1.Index);
                     }
                     // The ally is void in the led suit but can trump, so it is expected to take
@@ -415,7 +415,7 @@ namespace Marias.Game {
                 } else {
                     // The ally led with a card above every outstanding card. It wins unless the
                     // enemy is void and trumps.
-                    if (Ord > ENdord) {
+                    if (Ord > UNOrd) {
                         if (GotSuit(SuitI(C1.Index), FEnemy) && GotOthersInSuit(SuitI(C1.Index)) > 1) Result = true;
                         if (SuitI(C1.Index) == FTrumps) Result = true;
                     }

@@ -108,11 +108,11 @@ namespace Marias.Game
         /// </summary>
         public void SelectHigherInSuit(int ACard)
         {
-            int _tmp = ACard;
-            while (FindHigherInSuit(_tmp) > 0)
+            int higher = ACard;
+            while (FindHigherInSuit(higher) > 0)
             {
-                _tmp = FindHigherInSuit(_tmp);
-                AddLegalMove(_tmp);
+                higher = FindHigherInSuit(higher);
+                AddLegalMove(higher);
             }
         }
 
@@ -160,9 +160,9 @@ namespace Marias.Game
         /// Compass is the position in the trick about to be played: 1 leads, 2 answers one card, 3
         /// answers two cards.
         /// </summary>
-        public void Find(TCards ACards, TGameMode AMode, int ATrumps, int FBuyer, TTricks ATricks)
+        public void Find(TCards ACards, TGameMode AMode, int ATrumps, int ABuyer, TTricks ATricks)
         {
-            int _tmp;
+            int first;
             FBrain = new TBrain(FIndex);
             FBrain.Init(ACards, AMode, ATrumps);
             FTrumps = ATrumps;
@@ -176,34 +176,34 @@ namespace Marias.Game
             }
             else
             {
-                _tmp = ATricks.GetTrick().Cards[1].Index;
+                first = ATricks.GetTrick().Cards[1].Index;
                 if (ATricks.Compass == 2)
                 {
-                    ClassicalSelect(_tmp);
+                    ClassicalSelect(first);
                 }
                 else
                 {
                     if (ATricks.Compass == 3)
                     {
                         // When both cards share a suit, only the current winner has to be beaten.
-                        int _tmp1 = ATricks.GetTrick().Cards[2].Index;
-                        if (Global.SuitI(_tmp) == Global.SuitI(_tmp1))
+                        int second = ATricks.GetTrick().Cards[2].Index;
+                        if (Global.SuitI(first) == Global.SuitI(second))
                         {
-                            ClassicalSelect(FBrain.GetWinner(_tmp, _tmp1));
+                            ClassicalSelect(FBrain.GetWinner(first, second));
                         }
                         else
-                            if (AMode.IsGood && Global.SuitI(_tmp1) == ATrumps)
+                            if (AMode.IsGood && Global.SuitI(second) == ATrumps)
                         {
-                            if (FBrain.GotSuit(Global.SuitI(_tmp)))
+                            if (FBrain.GotSuit(Global.SuitI(first)))
                             {
-                                SelectAllInSuit(Global.SuitI(_tmp));
-                                FKeepSuit = Global.SuitI(_tmp);
+                                SelectAllInSuit(Global.SuitI(first));
+                                FKeepSuit = Global.SuitI(first);
                             }
                             else
-                                ClassicalSelect(_tmp1);
+                                ClassicalSelect(second);
                         }
                         else
-                            ClassicalSelect(_tmp);
+                            ClassicalSelect(first);
                     }
                 }
             }
@@ -217,7 +217,7 @@ namespace Marias.Game
                 // early. It may still be played when it is the only trump left, or when the play
                 // is not forced and the trick count has reached 9.
                 if (
-                   (AMode.G7 && (FIndex == FBuyer)) ||
+                   (AMode.G7 && (FIndex == ABuyer)) ||
                    (AMode.A7 && (FIndex == AMode.A7Buyer))
                    )
                     if (FBrain.Got7(ATrumps))

@@ -91,14 +91,14 @@ namespace Marias.Game
 
                 while (i < 32)
                 {
-                    int randTrow = Global.GetRand(minThrow, maxThrow); // Throw random count of cards
+                    int randThrow = Global.GetRand(minThrow, maxThrow); // Throw random count of cards
                     // The last packet is clipped so the pass covers exactly 32 cards.
-                    if (i + randTrow > 32) randTrow = 32 - i;
+                    if (i + randThrow > 32) randThrow = 32 - i;
 
-                    for (int p = 1; p <= randTrow; p++)
-                        newCards[32 - i - randTrow + p] = FCards[i + p];
+                    for (int p = 1; p <= randThrow; p++)
+                        newCards[32 - i - randThrow + p] = FCards[i + p];
 
-                    i += randTrow;
+                    i += randThrow;
                 }
                 FCards = newCards;
             }

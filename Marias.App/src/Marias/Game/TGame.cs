@@ -287,9 +287,9 @@ namespace Marias.Game
                 // when the gdTrump delay fires.
                 FTrump = FHatter.SelectTrump();
                 desktop.History.LogTrump(FBuyer.Index, FTrump);
-                bool a = false;
-                FMode.SetNumber(FBuyer.SelectMode(FMode, FTrump, ref a));
-                FMode.PayOffer = a;
+                bool payOffer = false;
+                FMode.SetNumber(FBuyer.SelectMode(FMode, FTrump, ref payOffer));
+                FMode.PayOffer = payOffer;
                 FBubbles.DrawThinking(FHat);
                 Delay(GameDelay.gdTrump);
             }
@@ -314,18 +314,18 @@ namespace Marias.Game
             }
             else
             {
-                bool a = false;
+                bool good = false;
                 if (FCompass == 1) // If human player
                 {
                     var gameId = _gameId;
-                    a = MariasDialogs.SuitQuestion();
+                    good = MariasDialogs.SuitQuestion();
                     if (_gameId != gameId) return; // Dialog from previously aborted task ignored (due to back navigation)
                 }
-                else a = FPlayers[FCompass].SuitReply();
+                else good = FPlayers[FCompass].SuitReply();
 
                 // A "bad" answer keeps the compass on that player, who takes the talon when the
                 // timer handles gsBadSuit. A "good" answer passes the question on.
-                if (!a)
+                if (!good)
                 {
                     FState = GameState.gsBadSuit;
                     FBubbles.DrawBad(FCompass);
@@ -347,9 +347,9 @@ namespace Marias.Game
 
         public void BadQuestion()
         {
-            bool f = false;
-            bool b = false;
-            bool c = false;
+            bool qg = false;
+            bool fg = false;
+            bool durch = false;
 
             // The first call only announces the game mode. The human buyer may switch a good game
             // to a bad mode here. Each later call comes from the timer after the compass has moved
@@ -381,36 +381,37 @@ namespace Marias.Game
                 if (FCompass == Global.Next(FBuyer.Index)) FFlek.GameFlek = false;
                 if ((FBuyer.Index == FCompass)) FFlek.GameFlek = false;
 
-                // f is true when the previous pass raised a flek (GameLine) and nobody has raised
+                // qg is true when the previous pass raised a flek (GameLine) and nobody has raised
                 // one in this pass yet. The dialog and the computer players receive it as an
                 // input.
-                f = (!FFlek.GameFlek) && FFlek.GameLine;
-                c = false;
+                qg = (!FFlek.GameFlek) && FFlek.GameLine;
+                durch = false;
 
                 // Round counts how many times the question has come back to the buyer.
                 if (FBuyer == FPlayers[FCompass]) FFlek.Round++;
                 if (FCompass == 1)
                 {
                     var gameId = _gameId;
-                    MariasDialogs.FlekBadQuestion(FMode, FFlek, f, ref b, ref c);
+                    MariasDialogs.FlekBadQuestion(FMode, FFlek, qg, ref fg, ref durch);
                     if (_gameId != gameId) return; // Dialog from previously aborted task ignored (due to back navigation)
                 }
                 else
                 {
-                    FPlayers[FCompass].FlekBad(FMode, FBuyer.Index, FFlek, f, ref b, ref c);
+                    FPlayers[FCompass].FlekBad(FMode, FBuyer.Index, FFlek, qg, ref fg, ref durch);
                 }
 
-                FFlek.GameFlek = FFlek.GameFlek || b;
-                if (b)
+                FFlek.GameFlek = FFlek.GameFlek || fg;
+                if (fg)
                 {
                     FWaves.Play(WaveType.wtFlek);
                     FFlek.Game++;
                     if (FFlek.Game == 1) FFlek.GameFirst = FCompass;
                 }
 
-                // Taking over with c makes this player the buyer of a durch. The flek history is
-                // cleared, and gsBadSuit hands the talon to the new buyer on the next timer step.
-                if (c)
+                // Taking over with durch makes this player the buyer of a durch. The flek history
+                // is cleared, and gsBadSuit hands the talon to the new buyer on the next timer
+                // step.
+                if (durch)
                 {
                     FBuyer = FPlayers[FCompass];
                     FMode.SetNumber(GameMode.gmDurch);
@@ -436,55 +437,55 @@ namespace Marias.Game
                     if (FFlek.GameLine)
                        FBubbles.HideAll();
 
-                FBubbles.DrawBadFlek(FCompass, FFlek, b, c);
+                FBubbles.DrawBadFlek(FCompass, FFlek, fg, durch);
                 Delay(GameDelay.gdBubble, FCompass == 3);
             }
         }
 
         public void GoodQuestion()
         {
-            bool f, s;
-            bool g = false;
-            bool b = false;
+            bool qg, q7;
+            bool fg = false;
+            bool f7 = false;
             bool a7 = false;
-            bool c = false;
+            bool a100 = false;
 
             // Same pass rule as in BadQuestion, applied to the game flek and the seven flek
             // separately.
             if (FCompass == Global.Next(FBuyer.Index)) { FFlek.GameFlek = false; FFlek.SevenFlek = false; }
             if (FBuyer.Index == FCompass) { FFlek.GameFlek = false; FFlek.SevenFlek = false; }
 
-            f = (!FFlek.GameFlek) && FFlek.GameLine;
-            s = (!FFlek.SevenFlek) && FFlek.SevenLine;
+            qg = (!FFlek.GameFlek) && FFlek.GameLine;
+            q7 = (!FFlek.SevenFlek) && FFlek.SevenLine;
 
             // The computer's choice is computed for every seat, the human seat included. For seat
             // 1 the dialog then receives the same ref values.
             if (FBuyer == FPlayers[FCompass]) FFlek.Round++;
 
-            FPlayers[FCompass].Flek(FMode, FTrump, FBuyer.Index, FFlek, f, s, ref g, ref b, ref a7, ref c);
+            FPlayers[FCompass].Flek(FMode, FTrump, FBuyer.Index, FFlek, qg, q7, ref fg, ref f7, ref a7, ref a100);
 
             if (FCompass == 1)
             {
                 var gameId = _gameId;
-                MariasDialogs.FlekQuestion(FMode, FFlek, f, s, ref g, ref b, ref a7, ref c);
+                MariasDialogs.FlekQuestion(FMode, FFlek, qg, q7, ref fg, ref f7, ref a7, ref a100);
                 if (_gameId != gameId) return; // Dialog from previously aborted task ignored (due to back navigation)
             }
 
-            // Announcing a hundred against (c) also counts as a game flek, and a seven against
+            // Announcing a hundred against (a100) also counts as a game flek, and a seven against
             // (a7) as a seven flek. Either one keeps the line open.
-            FFlek.GameFlek = FFlek.GameFlek || g || c;
-            FFlek.SevenFlek = FFlek.SevenFlek || b || a7;
+            FFlek.GameFlek = FFlek.GameFlek || fg || a100;
+            FFlek.SevenFlek = FFlek.SevenFlek || f7 || a7;
 
-            if (g)
+            if (fg)
             {
                 FWaves.Play(WaveType.wtFlek);
                 FFlek.Game++;
                 if (FFlek.Game == 1) FFlek.GameFirst = FCompass;
             }
 
-            if (b)
+            if (f7)
             {
-                if (!g) FWaves.Play(WaveType.wtFlek);
+                if (!fg) FWaves.Play(WaveType.wtFlek);
                 FFlek.Seven++;
                 if (FFlek.Seven == 1) FFlek.SevenFirst = FCompass;
             }
@@ -501,7 +502,7 @@ namespace Marias.Game
 
             // A hundred against works the same way for the game. G100 is cleared, the game flek
             // counter restarts, and A100Buyer records the announcer.
-            if (c)
+            if (a100)
             {
                 FMode.A100 = true;
                 FMode.A100Buyer = FCompass;
@@ -540,9 +541,9 @@ namespace Marias.Game
                 if (FFlek.GameLine || FFlek.SevenLine)
                     FBubbles.HideAll();
 
-            if (a7 | c) ShowGameInfos();
+            if (a7 | a100) ShowGameInfos();
 
-            FBubbles.DrawFlek(FCompass, FMode, FFlek, g, b, a7, c);
+            FBubbles.DrawFlek(FCompass, FMode, FFlek, fg, f7, a7, a100);
 
             Delay(GameDelay.gdBubble, FCompass == 3);
         }
@@ -581,8 +582,8 @@ namespace Marias.Game
                 EnableHumanClick();
             else
             {
-                int c = FindBestMove();
-                SelectCard(c);
+                int card = FindBestMove();
+                SelectCard(card);
             }
         }
 
@@ -650,10 +651,10 @@ namespace Marias.Game
 
             if (FState == GameState.gsPlay)
             {
-                TLegalMoves a = new TLegalMoves(FCompass);
-                a.Find(FHuman.Cards, FMode, Global.SuitI(FTrump),
+                TLegalMoves legalMoves = new TLegalMoves(FCompass);
+                legalMoves.Find(FHuman.Cards, FMode, Global.SuitI(FTrump),
                     FBuyer.Index, FTricks);
-                if (a.IsLegal(e.Card))
+                if (legalMoves.IsLegal(e.Card))
                 {
                     DisableHumanClick();
                     SelectCard(e.Card);
@@ -793,13 +794,13 @@ namespace Marias.Game
 
         private void TrumpButton_Click(object sender, RoutedEventArgs e)
         {
-            bool a = false;
+            bool payOffer = false;
             if (FState == GameState.gsSelectTrump)
             {
                 desktop.TrumpButton.Visibility = Visibility.Hidden;
                 FHuman.Hand.DropCard(FTrump);
                 SortHand(FHuman.Hand);
-                FHuman.SelectMode(FMode, FTrump, ref a);
+                FHuman.SelectMode(FMode, FTrump, ref payOffer);
                 Boxes.HumanBox.FTrump = FTrump;
                 Boxes.HumanBox.MoveCard(FTrump, Boxes.TrumpBox);
                 Boxes.HumanBox.TakeCards(FHuman.Hand);
@@ -937,9 +938,9 @@ namespace Marias.Game
             }
             else
             {
-                TBrain a = new TBrain(0);
-                a.Init(FMode, Global.SuitI(FTrump));
-                FTricks.GetCurrentTrick().Holder = a.GetTrickHolder(FTricks.GetCurrentTrick());
+                TBrain brain = new TBrain(0);
+                brain.Init(FMode, Global.SuitI(FTrump));
+                FTricks.GetCurrentTrick().Holder = brain.GetTrickHolder(FTricks.GetCurrentTrick());
                 FCompass = FTricks.GetCurrentTrick().Holder;
                 desktop.History.LogTrick(FTricks.Count, FTricks.GetCurrentTrick());
                 // Betl and durch can be lost in the middle of play. The count is advanced for the
@@ -1033,13 +1034,13 @@ namespace Marias.Game
         {
             // The hatter gets 12 cards and the two players after them get 10 each, 32 in all. The
             // hatter later lays aside two cards as the talon.
-            int a = 12, b = FHat;
+            int count = 12, player = FHat;
             for (int i = 1; i <= 3; i++)
             {
-                for (int j = 1; j <= a; j++)
-                    FPlayers[b].AddCard(FPack.DropCard());
-                b = Global.Next(b);
-                a = 10;
+                for (int j = 1; j <= count; j++)
+                    FPlayers[player].AddCard(FPack.DropCard());
+                player = Global.Next(player);
+                count = 10;
             }
         }
 
