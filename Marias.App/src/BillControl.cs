@@ -93,7 +93,7 @@ namespace Marias.App
 			MakeReport( mode, trumpSuit, buyer, flek, tricks, players, stats, isCaught, isSkipped, isCascade);
 			int n = DialogHelper.ShowHandlerDialog(parent, this, 355, 285);
 			// Continue leaves 0 and yields true; Cancel yields false.
-			return n == 0 ? true : false;
+			return n == 0;
 		}
 
 		private void btnContinue_Click(object sender, RoutedEventArgs e)
@@ -126,12 +126,12 @@ namespace Marias.App
 		
 		void MyInc(ref double v1, double v2)
 		{
-			v1 = (double)(v1 + v2);
+			v1 = v1 + v2;
 		}
 		
 		void MyInc(ref int v1, int v2)
 		{
-			v1 = (int)(v1 + v2);
+			v1 = v1 + v2;
 		}
   
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Marias.App
 		{
 			while (APts >= ALimit) 
 			{    
-				FPriceOfGame *= (decimal)(2);
+				FPriceOfGame *= 2;
 				APts -= 10;
 			}
 		}
@@ -292,7 +292,7 @@ namespace Marias.App
 			// it was fleked.
 			if (FSkipped)
 			{
-				FGotGame = !AMode.PayOffer ? true : false;
+				FGotGame = !AMode.PayOffer;
 				if ( AMode.PayOffer)
 					FPriceOfGame = 2;
 				else
@@ -404,9 +404,9 @@ namespace Marias.App
 			// Game and seven are each scaled by PriceBase and doubled per flek on their own count,
 			// so they can carry different fleks.
 			FPriceOfGame = FPriceOfGame * (decimal)Marias.App.Properties.Settings.Default.PriceBase;
-			FPriceOfGame = FPriceOfGame * (decimal)Multiplier(AFlek.Game);
+			FPriceOfGame = FPriceOfGame * Multiplier(AFlek.Game);
 			FPriceOfSeven = FPriceOfSeven * (decimal)Marias.App.Properties.Settings.Default.PriceBase;
-			FPriceOfSeven = FPriceOfSeven * (decimal)Multiplier(AFlek.Seven);
+			FPriceOfSeven = FPriceOfSeven * Multiplier(AFlek.Seven);
 			FTotal = FPriceOfGame + FPriceOfSeven;
 			// Hearts doubles the whole sum, seven included, only in a good game with trump suit 1.
 			Hearts = AMode.IsGood && ATrumps == 1;

@@ -105,8 +105,8 @@ namespace Marias.App
             WindowSize ws = rc.Height >= 1000.0 && rc.Width >= 1500.0 ? WindowSize.Large : WindowSize.Small;
             Boxes.Init(ws);
 
-            Width = (double)Boxes.CurrentSettings.WindowWidth;
-            Height = (double)Boxes.CurrentSettings.WindowHeight;
+            Width = Boxes.CurrentSettings.WindowWidth;
+            Height = Boxes.CurrentSettings.WindowHeight;
 
             if (Boxes.CurrentSettings.WindowSize == WindowSize.Large)
             {
@@ -118,7 +118,7 @@ namespace Marias.App
                 double left = Width - bubbleImage1.Width - 50.0;
                 // Puts the lower bubble above the player's hand: card height, bubble height and a
                 // 120 margin are taken off the window height.
-                double top = Height - (double)Boxes.CurrentSettings.CARD_HEIGHT - bubbleImage1.Height - 120;
+                double top = Height - Boxes.CurrentSettings.CARD_HEIGHT - bubbleImage1.Height - 120;
 
                 bubbleImage1.SetValue(Canvas.LeftProperty, left);
                 bubbleImage1.SetValue(Canvas.TopProperty, top);
@@ -236,7 +236,7 @@ namespace Marias.App
             CardEngineSetup s = new CardEngineSetup();
             s.CardWidth = Boxes.CurrentSettings.CARD_WIDTH;
             s.CardHeight = Boxes.CurrentSettings.CARD_HEIGHT;
-            s.CardRadius = (int)Boxes.CurrentSettings.CARD_RADIUS;
+            s.CardRadius = Boxes.CurrentSettings.CARD_RADIUS;
             // Must agree with the 32 face images loaded below, numbered 0 to 31.
             s.CardCount = 32;
             s.FocusHighlight = Boxes.CurrentSettings.FocusHighlight;
@@ -296,7 +296,7 @@ namespace Marias.App
                 // ShowDialog blocks until the window closes, so the player boxes reload only after
                 // the settings are saved.
                 SettingsWindow window = new SettingsWindow();
-                window.Desktop = (IDesktop)this;
+                window.Desktop = this;
                 window.ShowDialog();
                 LoadPlayerBoxesFromSettings();
             }
@@ -371,9 +371,9 @@ namespace Marias.App
         {
             // Stores the checked state, saves it at once and applies it to the running game's
             // sounds.
-            Settings.Default.SoundEnabled = (bool)mniSound.IsChecked;
+            Settings.Default.SoundEnabled = mniSound.IsChecked;
             Settings.Default.Save();
-            game.Waves.Enabled = (bool)mniSound.IsChecked;
+            game.Waves.Enabled = mniSound.IsChecked;
         }
 
         /// <summary>
@@ -386,7 +386,7 @@ namespace Marias.App
             Settings.Default.Player2Stats = game.Stats[1].SaveToString();
             Settings.Default.Player3Stats = game.Stats[2].SaveToString();
 
-            Settings.Default.SoundEnabled = (bool)mniSound.IsChecked;
+            Settings.Default.SoundEnabled = mniSound.IsChecked;
             Settings.Default.Save();
         }
 

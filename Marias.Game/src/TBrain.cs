@@ -103,7 +103,6 @@ namespace Marias.Game
 			}
 			FBuyer = ABuyer;
 			FCards = ACards;
-			FBuyer = ABuyer;
 			FFlek = AFlek;
 			FTricks = ATricks;
 			FPoints = 0;

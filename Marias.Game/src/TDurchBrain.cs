@@ -110,7 +110,6 @@ namespace Marias.Game
                     }
                 }
             }
-            FCard = FCard;
         }
         
 

@@ -213,10 +213,7 @@ namespace Marias.Game
             for (int I = 1; I <= 8; I++)
                 if (Got(I))
                     if (!Got(4) || Count > 1)
-                    {
-                        int TempValue = AE[I - 1];
-                        R += TempValue;
-                    }
+                        R += AE[I - 1];
             return R;
         }
         

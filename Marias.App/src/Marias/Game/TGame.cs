@@ -1082,80 +1082,177 @@ namespace Marias.Game
         {
             LogGame("TimerTimerMethod");
             desktop.EnableMenu();
-            try
+            TTalonCards talon = new TTalonCards();
+            if (FState == GameState.gsSelectTrump)
             {
-                TTalonCards talon = new TTalonCards();
-                if (FState == GameState.gsSelectTrump)
+                FHatter.Hand.DropCard(FTrump);
+                Boxes.HandBox[FHat].MoveCard(FTrump, Boxes.TrumpBox);
+                Boxes.HandBox[FHat].TakeCards(FHatter.Hand);
+                Boxes.HandBox[FHat].AnimateSync();
+            }
+
+            if (FState == GameState.gsCompTalon)
+            {
+                // Reopens the callback gate, so the animation of the discard below continues
+                // the game once.
+                isAnimated = false;
+                //Compy does it here
+                if (!FMode.IsGood) FBuyer.AddCard(FTrump);
+                FBuyer.DropTalon(ref talon);
+                FTalon.AddCard(talon[1]);
+                FTalon.AddCard(talon[2]);
+                // A card taken as trump can itself be discarded. It then flies from the trump
+                // box instead of from the hand.
+                if (talon[1] == FTrump || talon[2] == FTrump)
                 {
-                    FHatter.Hand.DropCard(FTrump);
-                    Boxes.HandBox[FHat].MoveCard(FTrump, Boxes.TrumpBox);
-                    Boxes.HandBox[FHat].TakeCards(FHatter.Hand);
-                    Boxes.HandBox[FHat].AnimateSync();
+                    Boxes.TrumpBox.MoveCard(FTrump, Boxes.TalonBox);
+                    Boxes.TrumpBox.AnimateSync();
                 }
-
-                if (FState == GameState.gsCompTalon)
-                {
-                    // Reopens the callback gate, so the animation of the discard below continues
-                    // the game once.
-                    isAnimated = false;
-                    //Compy does it here
-                    if (!FMode.IsGood) FBuyer.AddCard(FTrump);
-                    FBuyer.DropTalon(ref talon);
-                    FTalon.AddCard(talon[1]);
-                    FTalon.AddCard(talon[2]);
-                    // A card taken as trump can itself be discarded. It then flies from the trump
-                    // box instead of from the hand.
-                    if (talon[1] == FTrump || talon[2] == FTrump)
-                    {
-                        Boxes.TrumpBox.MoveCard(FTrump, Boxes.TalonBox);
-                        Boxes.TrumpBox.AnimateSync();
-                    }
-                    if (talon[1] != FTrump)
-                        Boxes.HandBox[FCompass].MoveCard(FTalon.GetCard(1), Boxes.TalonBox);
-                    if (talon[2] != FTrump)
-                        Boxes.HandBox[FCompass].MoveCard(FTalon.GetCard(2), Boxes.TalonBox);
-
-                    Boxes.HandBox[FCompass].TakeCards(FBuyer.Hand);
-                    Boxes.HandBox[FCompass].AnimateSync();
-                }
-
-                if (FState == GameState.gsCompBadTalon)
-                {
-                    FMode.SetNumber(FBuyer.SelectBadMode(FMode));
-                    FBuyer.DropTalon(ref talon);
-                    FTalon.AddCard(talon[1]);
-                    FTalon.AddCard(talon[2]);
+                if (talon[1] != FTrump)
                     Boxes.HandBox[FCompass].MoveCard(FTalon.GetCard(1), Boxes.TalonBox);
+                if (talon[2] != FTrump)
                     Boxes.HandBox[FCompass].MoveCard(FTalon.GetCard(2), Boxes.TalonBox);
-                    Boxes.HandBox[FCompass].TakeCards(FBuyer.Hand);
-                    Boxes.HandBox[FCompass].AnimateSync();
+
+                Boxes.HandBox[FCompass].TakeCards(FBuyer.Hand);
+                Boxes.HandBox[FCompass].AnimateSync();
+            }
+
+            if (FState == GameState.gsCompBadTalon)
+            {
+                FMode.SetNumber(FBuyer.SelectBadMode(FMode));
+                FBuyer.DropTalon(ref talon);
+                FTalon.AddCard(talon[1]);
+                FTalon.AddCard(talon[2]);
+                Boxes.HandBox[FCompass].MoveCard(FTalon.GetCard(1), Boxes.TalonBox);
+                Boxes.HandBox[FCompass].MoveCard(FTalon.GetCard(2), Boxes.TalonBox);
+                Boxes.HandBox[FCompass].TakeCards(FBuyer.Hand);
+                Boxes.HandBox[FCompass].AnimateSync();
+            }
+
+            if (FState == GameState.gsSuitQuestion)
+            {
+                SuitQuestion();
+                return;
+            }
+
+            if (FState == GameState.gsAfterTalonForBad)
+            {
+                LogGame("BadQuestion #3");
+                BadQuestion();
+                return;
+            }
+
+            if (FState == GameState.gsBadSuit)
+            {
+                // A good-game buyer gets the face-down trump card back before losing the bid.
+                // The player at the compass then takes the talon and becomes the buyer.
+                if (FMode.IsGood)
+                    FBuyer.Hand.AddCard(FTrump);
+                FBuyer.ForgetTalon();
+
+                FPlayers[FCompass].TakeCard(FTalon.GetCard(1));
+                FPlayers[FCompass].TakeCard(FTalon.GetCard(2));
+
+                FHuman.Hand.Sort(true, true);
+                Boxes.HandBox[FBuyer.Index].TakeCards(FBuyer.Hand);
+                if (FBuyer == FHuman)
+                    Boxes.HandBox[FBuyer.Index].ShowFaces();
+                else
+                    Boxes.HandBox[FBuyer.Index].ShowBacks();
+                Boxes.HandBox[FBuyer.Index].TakeCards(FPlayers[FBuyer.Index].Hand);
+                Boxes.HandBox[FBuyer.Index].AnimateSync();
+
+
+                FTrump = 0;
+                Boxes.TalonBox.MoveCard(FTalon.GetCard(1), Boxes.HandBox[FCompass]);
+                Boxes.TalonBox.MoveCard(FTalon.GetCard(2), Boxes.HandBox[FCompass]);
+                Boxes.HandBox[FCompass].TakeCards(FPlayers[FCompass].Hand);
+                if (FCompass == 1)
+                    Boxes.HandBox[FCompass].ShowFaces();
+                else
+                    Boxes.HandBox[FCompass].ShowBacks();
+
+                if (FCompass == 1)
+                {
+                    Boxes.HumanBox.SelectCard(FTalon.GetCard(1));
+                    Boxes.HumanBox.SelectCard(FTalon.GetCard(2));
                 }
 
-                if (FState == GameState.gsSuitQuestion)
+                Boxes.HandBox[FCompass].AnimateSync();
+
+                FTalon.Init();
+                Boxes.TalonBox.Hatter = FCompass;
+                FBuyer = FPlayers[FCompass];
+
+                // A human who takes the talon stays in gsBadSuit. The hand animation then
+                // leads to gsTakeTalon and the discard button.
+                if (FCompass != 1)
+                    FState = GameState.gsCompBadSuit;
+
+            }
+
+            if (FState == GameState.gsBeforeGoodQuestion)
+            {
+                // For a computer buyer the trump card is turned first, and TrumpCardTurned
+                // continues with BeforeGoodQuestion. A human buyer goes straight on to the
+                // mode dialog in this same step.
+                if (FBuyer == FHuman)
                 {
-                    SuitQuestion();
+                    FState = GameState.gsBeforeGoodQuestion2;
+                }
+                else
+                {
+                    //Compy has already counted the mode. The trump card is not turned yet.
+                    Boxes.TrumpBox.TurnCard(FTrump);
+                    FState = GameState.gsBeforeGoodQuestion2;
                     return;
                 }
+            }
 
-                if (FState == GameState.gsAfterTalonForBad)
+            if (FState == GameState.gsBeforeGoodQuestion2)
+            {
+                if (FBuyer == FHuman)
                 {
-                    LogGame("BadQuestion #3");
-                    BadQuestion();
-                    return;
+                    bool payOffer;
+                    var gameId = _gameId;
+                    int goodMode = MariasDialogs.GoodQuestion(out payOffer);
+                    if (_gameId != gameId) return; // Dialog from previously aborted task ignored (due to back navigation)
+                    FMode.SetNumber(goodMode);
+                    FMode.PayOffer = payOffer;
                 }
 
-                if (FState == GameState.gsBadSuit)
+                BeforeGoodQuestion();
+                return;
+            }
+
+            if (FState == GameState.gsGoodQuestion)
+            {
+                FCompass = Global.Next(FCompass);
+                GoodQuestion();
+                return;
+            }
+
+            if (FState == GameState.gsBadQuestion)
+            {
+                FCompass = Global.Next(FCompass);
+                LogGame("BadQuestion #4");
+                BadQuestion();
+                return;
+            }
+
+            if (FState == GameState.gsBeforePlay)
+            {
+                FCompass = FBuyer.Index;
+                Boxes.DropBox.First = FCompass;
+                // In a good game the trump card goes back into the buyer's hand before play,
+                // and the hand animation moves the game to gsPlay. A bad game has no trump
+                // card and starts at once.
+                if (FMode.IsGood)
                 {
-                    // A good-game buyer gets the face-down trump card back before losing the bid.
-                    // The player at the compass then takes the talon and becomes the buyer.
+                    Boxes.TrumpBox.MoveCard(FTrump, Boxes.HandBox[FHat]);
                     if (FMode.IsGood)
                         FBuyer.Hand.AddCard(FTrump);
-                    FBuyer.ForgetTalon();
-
-                    FPlayers[FCompass].TakeCard(FTalon.GetCard(1));
-                    FPlayers[FCompass].TakeCard(FTalon.GetCard(2));
-
-                    FHuman.Hand.Sort(true, true);
+                    if (FBuyer == FHuman) SortHand(FHuman.Hand);
                     Boxes.HandBox[FBuyer.Index].TakeCards(FBuyer.Hand);
                     if (FBuyer == FHuman)
                         Boxes.HandBox[FBuyer.Index].ShowFaces();
@@ -1163,159 +1260,55 @@ namespace Marias.Game
                         Boxes.HandBox[FBuyer.Index].ShowBacks();
                     Boxes.HandBox[FBuyer.Index].TakeCards(FPlayers[FBuyer.Index].Hand);
                     Boxes.HandBox[FBuyer.Index].AnimateSync();
-
-
-                    FTrump = 0;
-                    Boxes.TalonBox.MoveCard(FTalon.GetCard(1), Boxes.HandBox[FCompass]);
-                    Boxes.TalonBox.MoveCard(FTalon.GetCard(2), Boxes.HandBox[FCompass]);
-                    Boxes.HandBox[FCompass].TakeCards(FPlayers[FCompass].Hand);
-                    if (FCompass == 1)
-                        Boxes.HandBox[FCompass].ShowFaces();
-                    else
-                        Boxes.HandBox[FCompass].ShowBacks();
-
-                    if (FCompass == 1)
-                    {
-                        Boxes.HumanBox.SelectCard(FTalon.GetCard(1));
-                        Boxes.HumanBox.SelectCard(FTalon.GetCard(2));
-                    }
-
-                    Boxes.HandBox[FCompass].AnimateSync();
-
-                    FTalon.Init();
-                    Boxes.TalonBox.Hatter = FCompass;
-                    FBuyer = FPlayers[FCompass];
-
-                    // A human who takes the talon stays in gsBadSuit. The hand animation then
-                    // leads to gsTakeTalon and the discard button.
-                    if (FCompass != 1)
-                        FState = GameState.gsCompBadSuit;
-
                 }
-
-                if (FState == GameState.gsBeforeGoodQuestion)
+                else
                 {
-                    // For a computer buyer the trump card is turned first, and TrumpCardTurned
-                    // continues with BeforeGoodQuestion. A human buyer goes straight on to the
-                    // mode dialog in this same step.
-                    if (FBuyer == FHuman)
-                    {
-                        FState = GameState.gsBeforeGoodQuestion2;
-                    }
-                    else
-                    {
-                        //Compy has already counted the mode. The trump card is not turned yet.
-                        Boxes.TrumpBox.TurnCard(FTrump);
-                        FState = GameState.gsBeforeGoodQuestion2;
-                        return;
-                    }
+                    FBubbles.HideAll();
+                    Boxes.TalonBox.Hide();
+                    FState = GameState.gsPlay;
+                    Delay(GameDelay.gdNothing);
                 }
-
-                if (FState == GameState.gsBeforeGoodQuestion2)
-                {
-                    if (FBuyer == FHuman)
-                    {
-                        bool payOffer;
-                        var gameId = _gameId;
-                        int goodMode = MariasDialogs.GoodQuestion(out payOffer);
-                        if (_gameId != gameId) return; // Dialog from previously aborted task ignored (due to back navigation)
-                        FMode.SetNumber(goodMode);
-                        FMode.PayOffer = payOffer;
-                    }
-
-                    BeforeGoodQuestion();
-                    return;
-                }
-
-                if (FState == GameState.gsGoodQuestion)
-                {
-                    FCompass = Global.Next(FCompass);
-                    GoodQuestion();
-                    return;
-                }
-
-                if (FState == GameState.gsBadQuestion)
-                {
-                    FCompass = Global.Next(FCompass);
-                    LogGame("BadQuestion #4");
-                    BadQuestion();
-                    return;
-                }
-
-                if (FState == GameState.gsBeforePlay)
-                {
-                    FCompass = FBuyer.Index;
-                    Boxes.DropBox.First = FCompass;
-                    // In a good game the trump card goes back into the buyer's hand before play,
-                    // and the hand animation moves the game to gsPlay. A bad game has no trump
-                    // card and starts at once.
-                    if (FMode.IsGood)
-                    {
-                        Boxes.TrumpBox.MoveCard(FTrump, Boxes.HandBox[FHat]);
-                        if (FMode.IsGood)
-                            FBuyer.Hand.AddCard(FTrump);
-                        if (FBuyer == FHuman) SortHand(FHuman.Hand);
-                        Boxes.HandBox[FBuyer.Index].TakeCards(FBuyer.Hand);
-                        if (FBuyer == FHuman)
-                            Boxes.HandBox[FBuyer.Index].ShowFaces();
-                        else
-                            Boxes.HandBox[FBuyer.Index].ShowBacks();
-                        Boxes.HandBox[FBuyer.Index].TakeCards(FPlayers[FBuyer.Index].Hand);
-                        Boxes.HandBox[FBuyer.Index].AnimateSync();
-                    }
-                    else
-                    {
-                        FBubbles.HideAll();
-                        Boxes.TalonBox.Hide();
-                        FState = GameState.gsPlay;
-                        Delay(GameDelay.gdNothing);
-                    }
-                    return;
-                }
-
-                if (FState == GameState.gsPlay)
-                {
-                    Play();
-                    return;
-                }
-
-                if (FState == GameState.gsTrick)
-                {
-                    isAnimated = false;
-                    Boxes.DropBox.SendTrick(Boxes.TrickBox[FTricks.GetCurrentTrick().Holder]);
-                    return;
-                }
-
-                if (FState == GameState.gsBill || FState == GameState.gsCaught || FState == GameState.gsSkipped || FState == GameState.gsCascade)
-                {
-                    if (FState == GameState.gsCascade)
-                        desktop.History.LogCascade(FBuyer.Index);
-                    Collect();
-
-                    // The dialog decides between dealing the next game and stopping in gsSleep,
-                    // which waits for an outside New.
-                    if (MariasDialogs.BillAndContinue(FMode, Global.SuitI(FTrump), FBuyer.Index, FFlek, FTricks, FPlayers, stats,
-                        FState == GameState.gsCaught, FState == GameState.gsSkipped, FState == GameState.gsCascade))
-                    {
-                        FState = GameState.gsNext;
-                        Delay(GameDelay.gdNothing);
-                    }
-                    else
-                    {
-                        FState = GameState.gsSleep;
-                    }
-                    HideAll();
-                    return;
-                }
-
-                if (FState == GameState.gsNext)
-                {
-                    New(false);
-                }
+                return;
             }
-            catch
+
+            if (FState == GameState.gsPlay)
             {
-                throw;
+                Play();
+                return;
+            }
+
+            if (FState == GameState.gsTrick)
+            {
+                isAnimated = false;
+                Boxes.DropBox.SendTrick(Boxes.TrickBox[FTricks.GetCurrentTrick().Holder]);
+                return;
+            }
+
+            if (FState == GameState.gsBill || FState == GameState.gsCaught || FState == GameState.gsSkipped || FState == GameState.gsCascade)
+            {
+                if (FState == GameState.gsCascade)
+                    desktop.History.LogCascade(FBuyer.Index);
+                Collect();
+
+                // The dialog decides between dealing the next game and stopping in gsSleep,
+                // which waits for an outside New.
+                if (MariasDialogs.BillAndContinue(FMode, Global.SuitI(FTrump), FBuyer.Index, FFlek, FTricks, FPlayers, stats,
+                    FState == GameState.gsCaught, FState == GameState.gsSkipped, FState == GameState.gsCascade))
+                {
+                    FState = GameState.gsNext;
+                    Delay(GameDelay.gdNothing);
+                }
+                else
+                {
+                    FState = GameState.gsSleep;
+                }
+                HideAll();
+                return;
+            }
+
+            if (FState == GameState.gsNext)
+            {
+                New(false);
             }
         }
 
