@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Marias.Game;
 
 
 namespace Marias.App
@@ -57,15 +58,14 @@ namespace Marias.App
         #region Event handlers
         private void btnBetl_Click(object sender, RoutedEventArgs e)
         {
-            // 5 means Betl and 6 means Durch. Result is set before hiding, so it is in place when
-            // the dialog closes.
-            _result = 5;
+            // Result is set before hiding, so it is in place when the dialog closes.
+            _result = GameMode.gmBetl;
             DialogHelper.HideHandlerDialog(this);
         }
 
         private void btnDurch_Click(object sender, RoutedEventArgs e)
         {
-            _result = 6;
+            _result = GameMode.gmDurch;
             DialogHelper.HideHandlerDialog(this);
         }
         #endregion

@@ -170,12 +170,12 @@ namespace Marias.App
                 // two calls below.
                 rbtShuffleAndCut.IsChecked = true;
                 SetShuffle(3, 1, 2, 12);
-                SetShuffeReadOnly(true);
+                SetShuffleReadOnly(true);
             }
             else if (Properties.Settings.Default.ShuffleMode == 1) {
                 rbtCutOnly.IsChecked = true;
                 SetShuffle(0, 1, 0, 0);
-                SetShuffeReadOnly(true);
+                SetShuffleReadOnly(true);
             }
             else {
                 rbtCustomShuffle.IsChecked = true;
@@ -183,7 +183,7 @@ namespace Marias.App
                     Properties.Settings.Default.ShuffleCuts, 
                     Properties.Settings.Default.ShuffleMinThrow, 
                     Properties.Settings.Default.ShuffleMaxThrow);
-                SetShuffeReadOnly(false);
+                SetShuffleReadOnly(false);
             }
 
             chbRotation.IsChecked = Game.Properties.Settings.Default.EnableRotation;
@@ -199,19 +199,19 @@ namespace Marias.App
 
         private void rbtShuffleAndCut_Checked(object sender, RoutedEventArgs e) {
             SetShuffle(3, 1, 2, 12);
-            SetShuffeReadOnly(true);
+            SetShuffleReadOnly(true);
         }
 
         private void rbtCutOnly_Checked(object sender, RoutedEventArgs e) {
             SetShuffle(0, 1, 0, 0);
-            SetShuffeReadOnly(true);
+            SetShuffleReadOnly(true);
         }
 
         /// <summary>
         /// Keeps whatever values the boxes hold, so custom mode starts from the last preset shown.
         /// </summary>
         private void rbtCustomShuffle_Checked(object sender, RoutedEventArgs e) {
-            SetShuffeReadOnly(false);
+            SetShuffleReadOnly(false);
         }
 
         private void SetShuffle(int count, int cuts, int minThrow, int maxThrow) {
@@ -221,7 +221,7 @@ namespace Marias.App
             txtShuffleMaxThrow.Text = maxThrow.ToString();
         }
 
-        private void SetShuffeReadOnly(bool readOnly) {
+        private void SetShuffleReadOnly(bool readOnly) {
             txtShuffleCount.IsReadOnly = readOnly;
             txtShuffleCuts.IsReadOnly = readOnly;
             txtShuffleMinThrow.IsReadOnly = readOnly;
