@@ -52,7 +52,7 @@ namespace Marias.Game
         }
 
         /// <summary>
-        /// Misère takes precedence over open misère, and both override the seven and hundred flags.
+        /// Betl takes precedence over durch, and both override the seven and hundred flags.
         /// Example: G7 and G100 together give 1 + 1 + 2 = 4.
         /// </summary>
         public int GetNumber()

@@ -547,7 +547,7 @@ namespace Marias.Game
         }
         
         /// <summary>
-        /// Open misère score for one suit: 100 when no card can be forced to take a trick,
+        /// Durch score for one suit: 100 when no card can be forced to lose a trick,
         /// otherwise a value from the AE table plus the margin and the card count.
         /// </summary>
         public void EstDurch(int ATalon)
