@@ -115,8 +115,8 @@ namespace Marias.Game
             ArrayOfInt AWeights = new ArrayOfInt(4);
             ArrayOfInt ACalls = new ArrayOfInt(4);
             ArrayOfInt AAttacks = new ArrayOfInt(4);
-            int Max;
             int Min;
+            int Max;
 
             for (int i = 1; i <= 4; i++)
             {
@@ -145,19 +145,19 @@ namespace Marias.Game
                 if (AAttacks[suit] > Global.GoodOrder(value))
                     if (i <= 7) AAttacks[suit] = Global.GoodOrder(value);
             }
-            Max = 100;
-            Min = 0;
+            Min = 100;
+            Max = 0;
             for (int i = 1; i <= 4; i++)
             {
-                if (AWeights[i] > Min)
+                if (AWeights[i] > Max)
                 {
-                    Min = AWeights[i];
+                    Max = AWeights[i];
                     result = Global.CardI(i, Global.GoodValue(AAttacks[i]));
                 }
-                if (AWeights[i] < Max) Max = AWeights[i];
+                if (AWeights[i] < Min) Min = AWeights[i];
             }
 
-            if (Min - Max < minmax)
+            if (Max - Min < minmax)
                 result = FHand.Cards[10];
             return result;
         }

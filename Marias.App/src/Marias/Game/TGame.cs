@@ -1250,8 +1250,7 @@ namespace Marias.Game
                 if (FMode.IsGood)
                 {
                     Boxes.TrumpBox.MoveCard(FTrump, Boxes.HandBox[FHat]);
-                    if (FMode.IsGood)
-                        FBuyer.Hand.AddCard(FTrump);
+                    FBuyer.Hand.AddCard(FTrump);
                     if (FBuyer == FHuman) SortHand(FHuman.Hand);
                     Boxes.HandBox[FBuyer.Index].TakeCards(FBuyer.Hand);
                     if (FBuyer == FHuman)
@@ -1414,7 +1413,6 @@ namespace Marias.Game
                         {
                         
                             FBubbles.DrawCascade(FBuyer.Index, FMode);
-                            Boxes.HandBox[FBuyer.Index].ShowFaces();
                             Boxes.HandBox[FBuyer.Index].ShowFaces();
                             if (FBuyer.Index == 1)
                                 Delay(GameDelay.gdBubble);
