@@ -215,9 +215,9 @@ namespace Marias.Game {
                     // With two or fewer cards left outside, they are assumed to be the ally's
                     // sharps.
                     if (GotOthersInSuit(ASuit) <= 2) Result = false; //AllySharps
-                    bool Bool = false;
-                    // Scans every trick but the latest. Bool is set once the enemy took a trick
-                    // led by someone else in this suit.
+                    bool EnemyTookSuit = false;
+                    // Scans every trick but the latest. EnemyTookSuit is set once the enemy took a
+                    // trick led by someone else in this suit.
                     for (int I = 1; I <= FTricks.Count - 1; I++) {
                         TCard C1, C2, C3;
                         GetTrickCards(I, out C1, out C2, out C3);
@@ -226,8 +226,8 @@ namespace Marias.Game {
                         if (C1.Holder == FIndex && C2.Holder == FEnemy) if ((SuitI(C1.Index) == ASuit) && (SuitI(C2.Index) == FTrumps) && (SuitI(C3.Index) == ASuit)) if (IsSharp(C3.Index)) Result = false;
                         // After the enemy's trick in this suit, the ally led another suit. This is
                         // read as the ally keeping only sharps here.
-                        if (Bool) if (C1.Holder == FAlly && SuitI(C1.Index) != ASuit) Result = false; //Only ally last times on table
-                        if (FTricks.GetTrickHolder(I) == FEnemy) if (C1.Holder != FEnemy && SuitI(C1.Index) == ASuit) Bool = true;
+                        if (EnemyTookSuit) if (C1.Holder == FAlly && SuitI(C1.Index) != ASuit) Result = false; //Only ally last times on table
+                        if (FTricks.GetTrickHolder(I) == FEnemy) if (C1.Holder != FEnemy && SuitI(C1.Index) == ASuit) EnemyTookSuit = true;
                     }
                 }
                 //Only eights in suit
